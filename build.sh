@@ -1,0 +1,7 @@
+#!/usr/bin/env bash
+# Builds the libraries, the site (into site/bin) and the tests.
+set -e
+cd "$(dirname "$0")"
+command -v mono >/dev/null || ./install.sh
+dotnet build BrineTec.csproj -nologo -v q
+if [ -d tests ]; then dotnet build tests/BrineTec.Tests.csproj -nologo -v q; fi
