@@ -28,7 +28,6 @@ public class ProfileCommon : ProfileBase
     {
         SettingsProperty property = new SettingsProperty(name, typeof(string), null, false, null,
             SettingsSerializeAs.String, new SettingsAttributeDictionary(), false, false);
-        property.Attributes["AllowAnonymous"] = false;
         settings.Add(property);
     }
 
@@ -52,14 +51,6 @@ public class ProfileCommon : ProfileBase
         {
             return new ProfileGroupBrineTecPreferences(this);
         }
-    }
-
-    private SettingsContext ProviderContext()
-    {
-        SettingsContext context = new SettingsContext();
-        context["UserName"] = this.UserName;
-        context["IsAuthenticated"] = !this.IsAnonymous;
-        return context;
     }
 
     private SettingsPropertyValueCollection Values
