@@ -35,6 +35,27 @@ public class DocumentManager
         return false;
     }
 
+    /// <summary>
+    /// True when no more documents may be added. A licence check that cannot be decoded counts
+    /// as the limit reached.
+    /// </summary>
+    public static bool GetQuotaExceeded()
+    {
+        try
+        {
+            return IsLicenseSchemeLimitReached();
+        }
+        catch (NotSupportedException)
+        {
+            return true;
+        }
+    }
+
+    public static bool DetermineIfDocumentLimitsExceeded()
+    {
+        return GetQuotaExceeded();
+    }
+
     public static int MaxDocumentsAllowed()
     {
         string a = "LICENSE_KEY_PLACEHOLDER";

@@ -8,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using BrineTecs;
-using EntityAssistant.EntDAL;
 
 public partial class Admin_FriendSuspend : System.Web.UI.Page
 {

@@ -8,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using BrineTecs;
-using EntityAssistant.EntDAL;
 
 
 public partial class Friends_aspx : System.Web.UI.Page

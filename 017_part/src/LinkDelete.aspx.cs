@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
-using EntityAssistant.EntDAL;
 using BrineTecs;
 
 public partial class Admin_LinkDelete : System.Web.UI.Page

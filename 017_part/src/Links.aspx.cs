@@ -6,7 +6,6 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data.SqlClient;
-using EntityAssistant.EntDAL;
 using BrineTecs;
 
 public partial class Admin_Links : System.Web.UI.Page

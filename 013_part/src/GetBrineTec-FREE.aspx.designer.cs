@@ -1,0 +1,4 @@
+public partial class Friends_GetBrineTecFREE
+{
+    protected global::System.Web.UI.WebControls.GridView ObjectGrid;
+}

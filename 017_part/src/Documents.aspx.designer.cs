@@ -1,0 +1,8 @@
+public partial class Admin_Documents
+{
+
+    protected ProfileCommon Profile
+    {
+        get { return (ProfileCommon)this.Context.Profile; }
+    }
+}

@@ -1,0 +1,4 @@
+public partial class Download_aspx
+{
+    protected global::System.Web.UI.WebControls.FormView FormView1;
+}
