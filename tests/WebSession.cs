@@ -19,6 +19,8 @@ namespace BrineTec.Tests
         public string Url { get; private set; }
         public string Html { get; private set; }
         public int Status { get; private set; }
+        public byte[] Body { get; private set; }
+        public WebHeaderCollection Headers { get; private set; }
 
         public string Get(string path)
         {
@@ -101,8 +103,13 @@ namespace BrineTec.Tests
                         continue;
                     }
                     Url = uri.ToString();
-                    using (StreamReader reader = new StreamReader(response.GetResponseStream()))
-                        Html = reader.ReadToEnd();
+                    Headers = response.Headers;
+                    using (MemoryStream bytes = new MemoryStream())
+                    {
+                        response.GetResponseStream().CopyTo(bytes);
+                        Body = bytes.ToArray();
+                    }
+                    Html = Encoding.UTF8.GetString(Body);
                     return Html;
                 }
             }

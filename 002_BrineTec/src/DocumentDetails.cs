@@ -754,6 +754,11 @@ public class DocumentDetails
 
     public static List<DocumentDetails> GetFilteredDocuments(int maximumRows, int startRowIndex, string SearchExpression)
     {
+        return GetFilteredDocuments(maximumRows, startRowIndex, SearchExpression, string.Empty);
+    }
+
+    public static List<DocumentDetails> GetFilteredDocuments(int maximumRows, int startRowIndex, string SearchExpression, string SortExpression)
+    {
         try
         {
             string strSQL = "SELECT [DocumentID], [Filename],[DisplayName],[Description],[AuthorUserID],";
@@ -771,6 +776,11 @@ public class DocumentDetails
                 strSQL += "@searchValue + '%') ";
                 strSQL += " OR ([Description] LIKE '%' + ";
                 strSQL += "@searchValue + '%')) ";
+            }
+            if (SortExpression != null && SortExpression != String.Empty &&
+                Regex.IsMatch(SortExpression, @"^\s*\[?\w+\]?(\s+(ASC|DESC))?\s*$", RegexOptions.IgnoreCase))
+            {
+                strSQL = strSQL + " ORDER BY " + SortExpression;
             }
 
             using (SqlConnection myConnection = new SqlConnection(ConfigurationManager.ConnectionStrings["ApplicationData"].ConnectionString))
@@ -878,8 +888,10 @@ public class DocumentDetails
         }
     }
 
-    public static int TotalNumberOfDocuments(string SearchValue)
+    // Named as the document list's data source hands the search text to its count method.
+    public static int TotalNumberOfDocuments(string SearchExpression)
     {
+        string SearchValue = SearchExpression;
         try
         {
             string strSQL = "SELECT COUNT(*) FROM Documents ";

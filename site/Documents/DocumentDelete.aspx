@@ -1,0 +1,21 @@
+<%@ Page Language="C#" MasterPageFile="~/Default.master" Inherits="DocumentDelete" Title="Delete document" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="Main" runat="server">
+    <h2>Delete document</h2>
+    <table>
+        <tr><td>File</td><td><asp:TextBox ID="TextBox1" runat="server" ReadOnly="true" /></td></tr>
+        <tr><td>Name</td><td><asp:TextBox ID="DisplayNameField" runat="server" ReadOnly="true" /></td></tr>
+        <tr><td>Description</td><td><asp:TextBox ID="DescriptionField" runat="server" TextMode="MultiLine" ReadOnly="true" /></td></tr>
+        <tr><td>Created</td><td><asp:TextBox ID="TextBox3" runat="server" ReadOnly="true" /></td></tr>
+        <tr><td>Last accessed</td><td><asp:TextBox ID="TextBox4" runat="server" ReadOnly="true" /></td></tr>
+        <tr><td>Last modified</td><td><asp:TextBox ID="TextBox5" runat="server" ReadOnly="true" /></td></tr>
+        <tr><td>Enabled</td><td><asp:CheckBox ID="chkEnabled" runat="server" Enabled="false" /></td></tr>
+        <tr><td>Encrypted</td><td><asp:CheckBox ID="chkEncrypted" runat="server" Enabled="false" /></td></tr>
+        <tr><td>Approved</td><td><asp:CheckBox ID="chkApproved" runat="server" Enabled="false" /></td></tr>
+        <tr><td>Friends may read</td><td><asp:CheckBox ID="chkAllowFriendsREAD" runat="server" Enabled="false" /></td></tr>
+        <tr><td>Friends may change</td><td><asp:CheckBox ID="chkAllowFriendsWRITE" runat="server" Enabled="false" /></td></tr>
+        <tr><td>Friends may delete</td><td><asp:CheckBox ID="chkAllowFriendsDELETE" runat="server" Enabled="false" /></td></tr>
+    </table>
+    <asp:ImageButton ID="Delete_Button" runat="server" ImageUrl="~/Images/save.gif" AlternateText="Delete" OnClick="BtnUpdate_Click" />
+    <asp:ImageButton ID="BtnCancel" runat="server" ImageUrl="~/Images/cancel.gif" AlternateText="Cancel" OnClick="BtnCancel_Click" />
+    <asp:Label ID="Status" runat="server" />
+</asp:Content>

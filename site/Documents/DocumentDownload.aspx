@@ -1,0 +1,2 @@
+<%@ Page Language="C#" Inherits="DocumentDownload" %>
+<head runat="server" visible="false"></head>

@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace BrineTec.Tests
+{
+    /// <summary>
+    /// The documents area through the running site. The licence check refuses every new document,
+    /// so the documents are put in behind it through DocumentDetails.Add.
+    /// </summary>
+    public class DocumentsTests
+    {
+        private static DocumentDetails Document(string name, bool friendsWrite, bool friendsDelete)
+        {
+            DocumentDetails doc = DataTests.NewDocument(name, "About " + name, true);
+            doc = new DocumentDetails(doc.DocumentID, true);
+            doc.AllowFriendsWRITE = friendsWrite;
+            doc.AllowFriendsDELETE = friendsDelete;
+            DocumentDetails.Update(doc);
+            return doc;
+        }
+
+        private static WebSession Member()
+        {
+            string name = AdminTests.CreateMember(AdminTests.Admin(), "Secret#1", false);
+            WebSession member = new WebSession();
+            member.SignIn(name, "Secret#1");
+            return member;
+        }
+
+        private static List<string> Names(string html)
+        {
+            return Regex.Matches(html, "<a href=\"DocumentDownload.aspx\\?documentid=\\d+\">([^<]+)</a>").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+        }
+
+        [Fact]
+        public void ListSortsAndFindsDocumentsByAWordOfTheirDescription()
+        {
+            string word = "w" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            DocumentDetails b = Document("Sortable B " + word, false, false);
+            DocumentDetails a = Document("Sortable A " + word, false, false);
+            DocumentDetails hidden = DataTests.NewDocument("Hidden " + word, "About " + word, false);
+            WebSession admin = AdminTests.Admin();
+            admin.Get("/Documents/Documents.aspx");
+            Assert.Contains("ctl00_Main_ObjectGrid", admin.Html);
+
+            admin.PostBack("SearchNowButton.x", new Dictionary<string, string> { { "SearchText", word } });
+            Assert.Equal(new[] { "Sortable B " + word, "Sortable A " + word, "Hidden " + word }, Names(admin.Html));
+            admin.PostBack("", new Dictionary<string, string> { { "__EVENTTARGET", "ctl00$Main$ObjectGrid" }, { "__EVENTARGUMENT", "Sort$DisplayName" }, { "SearchText", word } });
+            Assert.Equal(new[] { "Hidden " + word, "Sortable A " + word, "Sortable B " + word }, Names(admin.Html));
+
+            // a member without the admin roles does not see the document friends may not read
+            WebSession member = Member();
+            member.Get("/Documents/Documents.aspx");
+            member.PostBack("SearchNowButton.x", new Dictionary<string, string> { { "SearchText", word } });
+            Assert.Equal(new[] { "Sortable B " + word, "Sortable A " + word }, Names(member.Html));
+
+            admin.PostBack("SearchNowButton.x", new Dictionary<string, string> { { "SearchText", "nothing" + word } });
+            Assert.Empty(Names(admin.Html));
+            foreach (DocumentDetails d in new[] { a, b, hidden })
+                DocumentDetails.Delete(d.DocumentID);
+        }
+
+        [Fact]
+        public void AddingIsRefusedWhileTheLicenceCheckRefuses()
+        {
+            WebSession admin = AdminTests.Admin();
+            admin.Get("/Documents/Documents.aspx");
+            Assert.Matches("name=\"ctl00\\$Main\\$btnAdd\"[^>]*aspNetDisabled", admin.Html);
+            Assert.Contains("document_add_disabled.png", admin.Html);
+            admin.Get("/Documents/DocumentAdd.aspx");
+            Assert.Contains("BlobFile", admin.Html);
+            Assert.DoesNotContain("ImageButton4", admin.Html);
+        }
+
+        [Fact]
+        public void OwnerEditsADocumentAndAMemberWithoutWriteCannot()
+        {
+            DocumentDetails doc = Document("Editable", false, false);
+            WebSession admin = AdminTests.Admin();
+            admin.Get("/Documents/DocumentEdit.aspx?documentid=" + doc.DocumentID);
+            admin.PostBack("Update_Button.x", new Dictionary<string, string> {
+                { "DisplayNameField", "Edited name" }, { "DescriptionField", "Edited description" }, { "chkEnabled", "on" }, { "chkAllowFriendsREAD", "on" } });
+            Assert.EndsWith("/Documents/Documents.aspx", admin.Url);
+            DocumentDetails edited = new DocumentDetails(doc.DocumentID, true);
+            Assert.Equal("Edited name", edited.DisplayName);
+            Assert.Equal("Edited description", edited.Description);
+
+            WebSession member = Member();
+            member.Get("/Documents/DocumentEdit.aspx?documentid=" + doc.DocumentID);
+            Assert.Matches("name=\"ctl00\\$Main\\$Update_Button\"[^>]*aspNetDisabled", member.Html);
+            member.PostBack("Update_Button.x", new Dictionary<string, string> { { "DisplayNameField", "Member name" }, { "DescriptionField", "x" } });
+            Assert.Equal("Edited name", new DocumentDetails(doc.DocumentID, true).DisplayName);
+            DocumentDetails.Delete(doc.DocumentID);
+        }
+
+        [Fact]
+        public void OwnerDeletesADocumentAndAMemberWithoutDeleteCannot()
+        {
+            DocumentDetails doc = Document("Deletable", false, false);
+            WebSession member = Member();
+            member.Get("/Documents/DocumentDelete.aspx?documentid=" + doc.DocumentID);
+            member.PostBack("Delete_Button.x");
+            Assert.Contains(DocumentDetails.GetDocuments(), d => d.DocumentID == doc.DocumentID);
+
+            WebSession admin = AdminTests.Admin();
+            admin.Get("/Documents/DocumentDelete.aspx?documentid=" + doc.DocumentID);
+            admin.PostBack("Delete_Button.x");
+            Assert.EndsWith("/Documents/Documents.aspx", admin.Url);
+            Assert.DoesNotContain(DocumentDetails.GetDocuments(), d => d.DocumentID == doc.DocumentID);
+        }
+
+        [Fact]
+        public void DownloadReturnsTheStoredFileAndDecryptsAnEncryptedOne()
+        {
+            byte[] plain = Encoding.UTF8.GetBytes("The plain content of a document");
+            DocumentDetails doc = Document("Downloadable", false, false);
+            doc.Encrypted = true;
+            doc.Content = new BRIRERA.Crypto.CryptoSupport(true).EncryptStream(new MemoryStream(plain)).ToArray();
+            doc.ContentSize = doc.Content.Length;
+            DocumentDetails.Update(doc);
+            DocumentDetails open = Document("Open", false, false);
+
+            WebSession member = Member();
+            member.Get("/Documents/DocumentDownload.aspx?documentid=" + open.DocumentID);
+            Assert.Equal("text/plain", member.Headers["Content-Type"]);
+            Assert.Contains("filename=Open.txt", member.Headers["Content-Disposition"]);
+            Assert.Equal(new byte[] { 1, 2, 3, 4 }, member.Body);
+
+            member.Get("/Documents/DocumentDownload.aspx?documentid=" + doc.DocumentID);
+            Assert.Equal(plain, member.Body);
+            DocumentDetails.Delete(doc.DocumentID);
+            DocumentDetails.Delete(open.DocumentID);
+        }
+
+        [Fact]
+        public void DownloadPageOpensTheDocumentItsPageNames()
+        {
+            DataTests.NewDocument("Download first", "one", true);
+            DataTests.NewDocument("Download second", "two", true);
+            List<DocumentDetails> documents = DocumentDetails.GetDocuments();
+            WebSession admin = AdminTests.Admin();
+            admin.Get("/Download.aspx?Page=1");
+            Assert.Contains("<h2>" + documents[1].DisplayName + "</h2>", admin.Html);
+            Assert.Contains("DocumentDownload.aspx?documentid=" + documents[1].DocumentID, admin.Html);
+            foreach (DocumentDetails d in documents.Where(d => d.DisplayName.StartsWith("Download ")))
+                DocumentDetails.Delete(d.DocumentID);
+        }
+    }
+}
