@@ -48,7 +48,7 @@ namespace BrineTec.Tests
             }
             StringBuilder body = new StringBuilder();
             foreach (KeyValuePair<string, string> f in form)
-                body.Append(body.Length == 0 ? "" : "&").Append(Uri.EscapeDataString(f.Key)).Append('=').Append(Uri.EscapeDataString(f.Value ?? ""));
+                body.Append(body.Length == 0 ? "" : "&").Append(WebUtility.UrlEncode(f.Key)).Append('=').Append(WebUtility.UrlEncode(f.Value ?? ""));
             Match action = Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"");
             Uri target = new Uri(new Uri(Url), WebUtility.HtmlDecode(action.Groups[1].Value));
             return Send(target, Encoding.UTF8.GetBytes(body.ToString()));

@@ -1,2 +1,1 @@
-<%@ Page Language="C#" Inherits="DocumentDownload" %>
-<head runat="server" visible="false"></head>
+<%@ Page Language="C#" Inherits="DocumentDownload" %><head runat="server" visible="false"></head>
