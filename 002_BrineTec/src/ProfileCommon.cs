@@ -26,7 +26,7 @@ public class ProfileCommon : ProfileBase
 
     private static void AddSetting(string name)
     {
-        SettingsProperty property = new SettingsProperty(name, typeof(string), null, false, null,
+        SettingsProperty property = new SettingsProperty(name, typeof(string), null, false, "",
             SettingsSerializeAs.String, new SettingsAttributeDictionary(), false, false);
         settings.Add(property);
     }

@@ -53,12 +53,12 @@ CREATE TABLE ProfileData (
     UNIQUE (Profile, Name)
 );
 
-INSERT INTO Users (pId, Username, ApplicationName, Email, Comment, Password, IsApproved,
+INSERT INTO Users (pId, Username, ApplicationName, Email, Comment, Password, PasswordQuestion, PasswordAnswer, IsApproved,
     LastActivityDate, LastLoginDate, LastPasswordChangedDate, CreationDate, IsOnLine, IsLockedOut,
     LastLockedOutDate, FailedPasswordAttemptCount, FailedPasswordAttemptWindowStart,
     FailedPasswordAnswerAttemptCount, FailedPasswordAnswerAttemptWindowStart)
 VALUES ('0b5e6a1c-4f2d-4c1e-9a57-3d2f8e7c6b10', 'admin.user', 'BrineTec', 'admin.user@localhost',
-    'Site Administrator', 'RgYHXgvYAl+z59wDY/9Cs0Tl28o=', 1,
+    'Site Administrator', 'RgYHXgvYAl+z59wDY/9Cs0Tl28o=', '', '', 1,
     '2026-01-01 00:00:00', '2026-01-01 00:00:00', '2026-01-01 00:00:00', '2026-01-01 00:00:00', 0, 0,
     '2026-01-01 00:00:00', 0, '2026-01-01 00:00:00', 0, '2026-01-01 00:00:00');
 
