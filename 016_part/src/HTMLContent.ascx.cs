@@ -47,13 +47,13 @@ public partial class User_Controls_HTMLContent : System.Web.UI.UserControl
         try
         {
             if (contentURL == null || contentURL.Trim() == "" || contentURL.ToLower().Trim() == "none")
-                sFilePath = Request.ApplicationPath + "/App_Content/NoContentSelected.htm";
+                sFilePath = Request.ApplicationPath.TrimEnd('/') + "/App_Content/NoContentSelected.htm";
             else
             {
                 if (contentURL.StartsWith("/"))
-                    sFilePath = this.Request.ApplicationPath + contentURL;
+                    sFilePath = this.Request.ApplicationPath.TrimEnd('/') + contentURL;
                 else
-                    sFilePath = this.Request.ApplicationPath + "/" + contentURL;
+                    sFilePath = this.Request.ApplicationPath.TrimEnd('/') + "/" + contentURL;
             }
 
             sURLStorage = "<IFRAME Name=ContentTarget src=\"" + sFilePath + "\" Height=" + sHeight + "px Width=" + sWidth + "px ALIGN=middle MARGINWIDTH=0 border=0 frameborder=0 allowTransparency=\"true\" STYLE=\"background-color:transparent\" background-color=\"transparent\"></IFRAME>";
