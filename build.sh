@@ -1,7 +1,8 @@
 #!/usr/bin/env bash
-# Builds the libraries, the site (into site/bin) and the tests.
+# Builds the libraries, the site (into site/bin), the PriveRia example and the tests.
 set -e
 cd "$(dirname "$0")"
 command -v mono >/dev/null || ./install.sh
 dotnet build BrineTec.csproj -nologo -v q
+dotnet build 022_PriveRia/example/PortalExample.csproj -nologo -v q
 if [ -d tests ]; then dotnet build tests/BrineTec.Tests.csproj -nologo -v q; fi

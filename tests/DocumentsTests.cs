@@ -37,6 +37,11 @@ namespace BrineTec.Tests
             return Regex.Matches(html, "<a href=\"DocumentDownload.aspx\\?documentid=\\d+\">([^<]+)</a>").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
         }
 
+        private static int Total(string html)
+        {
+            return int.Parse(Regex.Match(html, "<p>(\\d+) +documents? *in total").Groups[1].Value);
+        }
+
         [Fact]
         public void ListSortsAndFindsDocumentsByAWordOfTheirDescription()
         {
@@ -58,6 +63,8 @@ namespace BrineTec.Tests
             member.Get("/Documents/Documents.aspx");
             member.PostBack("SearchNowButton.x", new Dictionary<string, string> { { "SearchText", word } });
             Assert.Equal(new[] { "Sortable B " + word, "Sortable A " + word }, Names(member.Html));
+            int unreadable = DocumentDetails.GetDocuments().Count(d => !d.AllowFriendsREAD);
+            Assert.Equal(Total(admin.Html) - unreadable, Total(member.Html));
 
             admin.PostBack("SearchNowButton.x", new Dictionary<string, string> { { "SearchText", "nothing" + word } });
             Assert.Empty(Names(admin.Html));

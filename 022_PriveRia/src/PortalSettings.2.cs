@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using System.Configuration;
 using Humanity.Utilities;
 using BRIRERA.ExceptionManagement;
-using BRIRERA.Persons;
 
 namespace PriveRia
 {

@@ -3,8 +3,6 @@ using System.Security.Cryptography;
 using System.Web;
 using System.Web.Security;
 using BRIRERA.ExceptionManagement;
-using Utilities;
-using BRIRERA.Persons;
 
 namespace PriveRia
 {
