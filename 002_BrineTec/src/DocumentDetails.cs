@@ -652,6 +652,13 @@ public class DocumentDetails
         return GetPagedDocuments(int.MaxValue, 0, SortExpression);
     }
 
+    // One column, bracketed or not, with an optional ASC or DESC: all that the lists append to ORDER BY.
+    private static bool IsValidSortExpression(string SortExpression)
+    {
+        return SortExpression != null && SortExpression != String.Empty &&
+            Regex.IsMatch(SortExpression, @"^\s*\[?\w+\]?(\s+(ASC|DESC))?\s*$", RegexOptions.IgnoreCase);
+    }
+
     public static List<DocumentDetails> GetPagedDocuments(int maximumRows, int startRowIndex, string SortExpression)
     {
         try
@@ -661,8 +668,7 @@ public class DocumentDetails
             strSQL += "[Enabled],[Encrypted],[Approved], [IsPublic], [AllowFriendsREAD],[AllowFriendsWRITE],";
             strSQL += "[AllowFriendsDELETE],[AllowRegisteredUsers] ";
             strSQL += "FROM Documents ";
-            if (SortExpression != null && SortExpression != String.Empty &&
-                Regex.IsMatch(SortExpression, @"^\s*\[?\w+\]?(\s+(ASC|DESC))?\s*$", RegexOptions.IgnoreCase))
+            if (IsValidSortExpression(SortExpression))
             {
                 strSQL = strSQL + " ORDER BY " + SortExpression;
             }
@@ -777,8 +783,7 @@ public class DocumentDetails
                 strSQL += " OR ([Description] LIKE '%' + ";
                 strSQL += "@searchValue + '%')) ";
             }
-            if (SortExpression != null && SortExpression != String.Empty &&
-                Regex.IsMatch(SortExpression, @"^\s*\[?\w+\]?(\s+(ASC|DESC))?\s*$", RegexOptions.IgnoreCase))
+            if (IsValidSortExpression(SortExpression))
             {
                 strSQL = strSQL + " ORDER BY " + SortExpression;
             }
