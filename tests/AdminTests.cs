@@ -31,6 +31,14 @@ namespace BrineTec.Tests
             return name;
         }
 
+        /// <summary>Creates a plain member and signs the given session in as them; returns the name.</summary>
+        internal static string SignInNewMember(WebSession member)
+        {
+            string name = CreateMember(Admin(), "Secret#1", false);
+            member.SignIn(name, "Secret#1");
+            return name;
+        }
+
         private static string GridRow(string html, string name)
         {
             Match row = Regex.Match(html, "<tr>(?:(?!</tr>).)*<td>" + name + "</td>(?:(?!</tr>).)*</tr>", RegexOptions.Singleline);

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
-using System.Data.SqlClient;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -89,22 +87,18 @@ namespace BrineTec.Tests
         [Fact]
         public void DocumentWithoutCreatedDateSendsTheListToDefaultNoDatabase()
         {
-            using (SqlConnection connection = new SqlConnection(ConfigurationManager.ConnectionStrings["ApplicationData"].ConnectionString))
+            DataTests.Sql("INSERT INTO Documents (DisplayName, Description, AuthorUserID, ContentType, ContentSize, Enabled, Encrypted, Approved, IsPublic, "
+                + "AllowFriendsREAD, AllowFriendsWRITE, AllowFriendsDELETE, AllowRegisteredUsers) VALUES ('No date', 'x', 'admin.user', 'text/plain', 0, 1, 0, 1, 1, 1, 0, 0, 0)");
+            try
             {
-                connection.Open();
-                new SqlCommand("INSERT INTO Documents (DisplayName, Description, AuthorUserID, ContentType, ContentSize, Enabled, Encrypted, Approved, IsPublic, "
-                    + "AllowFriendsREAD, AllowFriendsWRITE, AllowFriendsDELETE, AllowRegisteredUsers) VALUES ('No date', 'x', 'admin.user', 'text/plain', 0, 1, 0, 1, 1, 1, 0, 0, 0)", connection).ExecuteNonQuery();
-                try
-                {
-                    WebSession admin = AdminTests.Admin();
-                    admin.Get("/Documents/Documents.aspx");
-                    admin.PostBack("SearchNowButton.x", new Dictionary<string, string> { { "SearchText", "date" } });
-                    Assert.EndsWith("/DefaultNoDatabase.aspx", admin.Url);
-                }
-                finally
-                {
-                    new SqlCommand("DELETE FROM Documents WHERE CreatedDate IS NULL", connection).ExecuteNonQuery();
-                }
+                WebSession admin = AdminTests.Admin();
+                admin.Get("/Documents/Documents.aspx");
+                admin.PostBack("SearchNowButton.x", new Dictionary<string, string> { { "SearchText", "date" } });
+                Assert.EndsWith("/DefaultNoDatabase.aspx", admin.Url);
+            }
+            finally
+            {
+                DataTests.Sql("DELETE FROM Documents WHERE CreatedDate IS NULL");
             }
         }
     }

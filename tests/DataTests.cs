@@ -14,33 +14,45 @@ namespace BrineTec.Tests
     public class DataTests
     {
         /// <summary>
-        /// Publishes in an application domain of its own: Publish runs System.Web's HttpUtility,
-        /// after which the configuration of the domain is read as a web application's.
+        /// Runs a call in an application domain of its own, handing it "argument" and returning what
+        /// it left under "result": for calls that publish an exception, since Publish runs System.Web's
+        /// HttpUtility, after which the configuration of the domain is read as a web application's.
         /// </summary>
-        public class Publisher : MarshalByRefObject
+        internal static object InOwnDomain(CrossAppDomainDelegate call, object argument = null)
         {
-            public void Publish(Exception ex)
+            AppDomainSetup setup = new AppDomainSetup();
+            setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
+            setup.ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
+            AppDomain domain = AppDomain.CreateDomain("isolated", null, setup);
+            try
             {
-                ExceptionManager.Publish(ex);
+                domain.SetData("argument", argument);
+                domain.DoCallBack(call);
+                return domain.GetData("result");
             }
-
-            public static void InOwnDomain(Exception ex)
+            finally
             {
-                AppDomainSetup setup = new AppDomainSetup();
-                setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
-                setup.ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
-                AppDomain domain = AppDomain.CreateDomain("publish", null, setup);
-                try
-                {
-                    ((Publisher)domain.CreateInstanceAndUnwrap(typeof(Publisher).Assembly.FullName, typeof(Publisher).FullName)).Publish(ex);
-                }
-                finally
-                {
-                    AppDomain.Unload(domain);
-                }
+                AppDomain.Unload(domain);
             }
         }
 
+        private static void Publish(Exception ex)
+        {
+            InOwnDomain(() => ExceptionManager.Publish((Exception)AppDomain.CurrentDomain.GetData("argument")), ex);
+        }
+
+        /// <summary>Runs one statement on the application database with values @p0, @p1, ...</summary>
+        internal static object Sql(string text, params object[] values)
+        {
+            using (SqlConnection connection = new SqlConnection(System.Configuration.ConfigurationManager.AppSettings["connectionString"]))
+            {
+                connection.Open();
+                SqlCommand command = new SqlCommand(text, connection);
+                for (int i = 0; i < values.Length; i++)
+                    command.Parameters.AddWithValue("@p" + i, values[i]);
+                return command.ExecuteScalar();
+            }
+        }
 
         internal static DocumentDetails NewDocument(string name, string description, bool friendsRead)
         {
@@ -158,7 +170,7 @@ namespace BrineTec.Tests
         public void PublishedExceptionIsAuditedUnlessRefusedAndTheLogClears()
         {
             string message = "audited " + Guid.NewGuid();
-            Publisher.InOwnDomain(new ApplicationException(message));
+            Publish(new ApplicationException(message));
             string id;
             using (SqlDataReader reader = new ExceptionManager().GetExceptions("DESC", 1))
             {
@@ -172,7 +184,7 @@ namespace BrineTec.Tests
                 Assert.Contains("ApplicationException", (string)reader["Description"]);
             }
 
-            Publisher.InOwnDomain(new ArgumentException("refused " + message));
+            Publish(new ArgumentException("refused " + message));
             using (SqlDataReader reader = new ExceptionManager().GetExceptions("DESC", 1))
             {
                 Assert.True(reader.Read());
@@ -187,12 +199,8 @@ namespace BrineTec.Tests
         [Fact]
         public void FailingStatementReachesTheCallerAsSqlException()
         {
-            using (SqlConnection connection = new SqlConnection(System.Configuration.ConfigurationManager.ConnectionStrings["ApplicationData"].ConnectionString))
-            {
-                connection.Open();
-                SqlException e = Assert.Throws<SqlException>(() => new SqlCommand("SELECT [Nothing] FROM [NoSuchTable]", connection).ExecuteScalar());
-                Assert.Contains("NoSuchTable", e.Errors[0].Message);
-            }
+            SqlException e = Assert.Throws<SqlException>(() => Sql("SELECT [Nothing] FROM [NoSuchTable]"));
+            Assert.Contains("NoSuchTable", e.Errors[0].Message);
         }
     }
 }

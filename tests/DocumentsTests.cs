@@ -26,9 +26,8 @@ namespace BrineTec.Tests
 
         private static WebSession Member()
         {
-            string name = AdminTests.CreateMember(AdminTests.Admin(), "Secret#1", false);
             WebSession member = new WebSession();
-            member.SignIn(name, "Secret#1");
+            AdminTests.SignInNewMember(member);
             return member;
         }
 

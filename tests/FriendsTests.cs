@@ -13,13 +13,6 @@ namespace BrineTec.Tests
     {
         private static readonly string AppData = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../site/App_Data");
 
-        private static string Member(WebSession member)
-        {
-            string name = AdminTests.CreateMember(AdminTests.Admin(), "Secret#1", false);
-            member.SignIn(name, "Secret#1");
-            return name;
-        }
-
         private static int Rows(string html)
         {
             return Regex.Matches(html, "<a href=\"[^\"]*DocumentDownload.aspx\\?documentid=\\d+\">").Count;
@@ -49,7 +42,7 @@ namespace BrineTec.Tests
         public void SavedPreferencesAreKeptAndSetThePageSize()
         {
             WebSession member = new WebSession();
-            string name = Member(member);
+            string name = AdminTests.SignInNewMember(member);
             member.Get("/Friends/MyBrineTecPreferences.aspx");
             Assert.Contains("FreshCutLawn", member.Html);
             member.PostBack("BtnUpdate.x", new Dictionary<string, string> { { "ThemeList", "FreshCutLawn" }, { "optPreferredPagingSize", "5" } });
@@ -94,7 +87,7 @@ namespace BrineTec.Tests
             Assert.Equal("A &amp; B", watermark.WatermarkText4);
 
             WebSession member = new WebSession();
-            Member(member);
+            AdminTests.SignInNewMember(member);
             member.Get("/Friends/MyBrineTecPreferences.aspx");
             Assert.Contains("optPreferredPagingSize", member.Html);
             Assert.DoesNotContain("WatermarkCopyright", member.Html);
@@ -104,7 +97,7 @@ namespace BrineTec.Tests
         public void MemberChangesTheirPasswordAndAWrongCurrentOneIsRefused()
         {
             WebSession member = new WebSession();
-            string name = Member(member);
+            string name = AdminTests.SignInNewMember(member);
             member.Get("/Friends/ChangeUserPassword.aspx");
             member.PostBack("ChangePasswordPushButton", new Dictionary<string, string> {
                 { "CurrentPassword", "Wrong#1" }, { "NewPassword", "Secret#3" }, { "ConfirmNewPassword", "Secret#3" } });

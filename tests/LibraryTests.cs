@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using System.Configuration;
-using System.Data.SqlClient;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -16,40 +14,6 @@ namespace BrineTec.Tests
     public class LibraryTests
     {
         private const string Portal = "BRINETECPORTAL";
-
-        /// <summary>
-        /// Runs a call in an application domain of its own and returns what it left under "result":
-        /// for calls that publish an exception, after which System.Web reads the configuration of
-        /// the domain as a web application's.
-        /// </summary>
-        private static object InOwnDomain(CrossAppDomainDelegate call)
-        {
-            AppDomainSetup setup = new AppDomainSetup();
-            setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
-            setup.ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
-            AppDomain domain = AppDomain.CreateDomain("isolated", null, setup);
-            try
-            {
-                domain.DoCallBack(call);
-                return domain.GetData("result");
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
-        }
-
-        private static object Sql(string text, params object[] values)
-        {
-            using (SqlConnection connection = new SqlConnection(ConfigurationManager.AppSettings["connectionString"]))
-            {
-                connection.Open();
-                SqlCommand command = new SqlCommand(text, connection);
-                for (int i = 0; i < values.Length; i++)
-                    command.Parameters.AddWithValue("@p" + i, values[i]);
-                return command.ExecuteScalar();
-            }
-        }
 
         [Fact]
         public void PortalSettingsLoadForTheDefaultTabAndForANamedTab()
@@ -94,7 +58,7 @@ namespace BrineTec.Tests
             Assert.Equal(1, PortalSettings.CountChildTabs(Portal, "DOCUMENTSTAB"));
             Assert.Equal(0, PortalSettings.CountChildTabs(Portal, "HOMETAB"));
             Assert.True(PortalSettings.TabExists(Portal, "ARCHIVETAB"));
-            Assert.Equal(false, InOwnDomain(() => AppDomain.CurrentDomain.SetData("result", PortalSettings.TabExists("BRINETECPORTAL", "NOTAB"))));
+            Assert.Equal(false, DataTests.InOwnDomain(() => AppDomain.CurrentDomain.SetData("result", PortalSettings.TabExists("BRINETECPORTAL", "NOTAB"))));
         }
 
         [Fact]
@@ -120,16 +84,16 @@ namespace BrineTec.Tests
             Assert.InRange(ArchiveContent.GetNSecondsEarlier(30), DateTime.Now.AddSeconds(-35), DateTime.Now.AddSeconds(-30));
 
             string id = Guid.NewGuid().ToString("N").Substring(0, 20);
-            Sql("INSERT INTO AuthTokens (TokenID, UserID, CreatedDate) VALUES (@p0, 'old', @p1)", id + "O", DateTime.Now.AddHours(-2));
-            Sql("INSERT INTO AuthTokens (TokenID, UserID, CreatedDate) VALUES (@p0, 'new', @p1)", id + "N", DateTime.Now.AddMinutes(-30));
-            Sql("INSERT INTO NewsArticles (Title, CreatedDate) VALUES (@p0, @p1)", id + "old", DateTime.Now.AddDays(-20));
-            Sql("INSERT INTO NewsArticles (Title, CreatedDate) VALUES (@p0, @p1)", id + "new", DateTime.Now.AddDays(-1));
+            DataTests.Sql("INSERT INTO AuthTokens (TokenID, UserID, CreatedDate) VALUES (@p0, 'old', @p1)", id + "O", DateTime.Now.AddHours(-2));
+            DataTests.Sql("INSERT INTO AuthTokens (TokenID, UserID, CreatedDate) VALUES (@p0, 'new', @p1)", id + "N", DateTime.Now.AddMinutes(-30));
+            DataTests.Sql("INSERT INTO NewsArticles (Title, CreatedDate) VALUES (@p0, @p1)", id + "old", DateTime.Now.AddDays(-20));
+            DataTests.Sql("INSERT INTO NewsArticles (Title, CreatedDate) VALUES (@p0, @p1)", id + "new", DateTime.Now.AddDays(-1));
             ArchiveContent.DeleteAuthTokens();
             ArchiveContent.ArchiveNewsArticles();
-            Assert.Equal(0, Convert.ToInt32(Sql("SELECT COUNT(*) FROM AuthTokens WHERE TokenID = @p0", id + "O")));
-            Assert.Equal(1, Convert.ToInt32(Sql("SELECT COUNT(*) FROM AuthTokens WHERE TokenID = @p0", id + "N")));
-            Assert.True((bool)Sql("SELECT Archived FROM NewsArticles WHERE Title = @p0", id + "old"));
-            Assert.False((bool)Sql("SELECT Archived FROM NewsArticles WHERE Title = @p0", id + "new"));
+            Assert.Equal(0, Convert.ToInt32(DataTests.Sql("SELECT COUNT(*) FROM AuthTokens WHERE TokenID = @p0", id + "O")));
+            Assert.Equal(1, Convert.ToInt32(DataTests.Sql("SELECT COUNT(*) FROM AuthTokens WHERE TokenID = @p0", id + "N")));
+            Assert.True((bool)DataTests.Sql("SELECT Archived FROM NewsArticles WHERE Title = @p0", id + "old"));
+            Assert.False((bool)DataTests.Sql("SELECT Archived FROM NewsArticles WHERE Title = @p0", id + "new"));
         }
 
         [Fact]
@@ -160,7 +124,7 @@ namespace BrineTec.Tests
         [Fact]
         public void WrongPassPhraseDoesNotGiveThePlainTextBack()
         {
-            object result = InOwnDomain(() =>
+            object result = DataTests.InOwnDomain(() =>
             {
                 string secret = new CryptoSupport("the right phrase").EncryptString("The plain text");
                 AppDomain.CurrentDomain.SetData("result", new CryptoSupport("a wrong phrase").DecryptString(secret));
@@ -174,7 +138,7 @@ namespace BrineTec.Tests
             string salt = PasswordCrypto.CreateSalt(16);
             Assert.Equal(16, Convert.FromBase64String(salt).Length);
             Assert.NotEqual(salt, PasswordCrypto.CreateSalt(16));
-            object hashes = InOwnDomain(() => AppDomain.CurrentDomain.SetData("result", new[] {
+            object hashes = DataTests.InOwnDomain(() => AppDomain.CurrentDomain.SetData("result", new[] {
                 PasswordCrypto.CreatePasswordHash("password", "salt"), PasswordCrypto.CreatePasswordHash("password", "salt"),
                 PasswordCrypto.CreatePasswordHash("password", "pepper") }));
             string[] values = (string[])hashes;
