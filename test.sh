@@ -9,4 +9,5 @@ for i in $(seq 1 60); do
     curl -s -o /dev/null -m 120 http://127.0.0.1:8080/Default.aspx && break
     sleep 1
 done
-mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe tests/bin/BrineTec.Tests.dll -parallel none -noshadow "$@"
+# In the runner's own domain: Mono at times hangs unloading a test domain after the last test.
+timeout 1800 mono tests/bin/xunit.console.exe tests/bin/BrineTec.Tests.dll -parallel none -noappdomain "$@"

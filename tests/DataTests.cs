@@ -99,11 +99,13 @@ namespace BrineTec.Tests
         [Fact]
         public void PagedLinksSortOnlyByAKnownColumn()
         {
+            List<LinksDAL> added = new List<LinksDAL>();
             foreach (string title in new[] { "Sort B", "Sort A" })
             {
                 LinksDAL link = new LinksDAL();
                 link.Title = title;
                 LinksDAL.Add(link);
+                added.Add(link);
             }
             List<string> titles = LinksDAL.GetPagedLinks("Title ASC").Select(l => l.Title).ToList();
             Assert.True(titles.IndexOf("Sort A") < titles.IndexOf("Sort B"));
@@ -111,6 +113,7 @@ namespace BrineTec.Tests
 
             // a sort expression its check refuses leaves the list unsorted rather than failing
             Assert.Equal(LinksDAL.GetPagedLinks().Count, LinksDAL.GetPagedLinks("Title; DROP TABLE Links").Count);
+            added.ForEach(l => LinksDAL.Delete(l.LinkID));
         }
 
         [Fact]
@@ -130,6 +133,7 @@ namespace BrineTec.Tests
             hidden.Enabled = false;
             LinksDAL.Update(hidden);
             Assert.DoesNotContain(LinksDAL.GetTop5Links(), l => l.LinkID == hidden.LinkID);
+            LinksDAL.Delete(hidden.LinkID);
         }
 
         [Fact]
