@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
-using System.IO;
 using System.Linq;
-using System.Security.Principal;
-using System.Web;
 using BRIRERA.ExceptionManagement;
 using Xunit;
 
