@@ -149,8 +149,31 @@ namespace BrineTec.Tests
             DocumentDetails.Update(withContent);
             Assert.Equal("Data document renamed", new DocumentDetails(added.DocumentID, false).DisplayName);
 
+            // a document without a description still lists
+            Sql("UPDATE Documents SET Description = NULL WHERE DocumentID = @p0", added.DocumentID);
+            Assert.Equal("", DocumentDetails.GetDocuments().Single(d => d.DocumentID == added.DocumentID).Description);
+
             DocumentDetails.Delete(added.DocumentID);
             Assert.Null(new DocumentDetails(added.DocumentID, false).FileName);
+        }
+
+        [Fact]
+        public void LoadingReleasesTheConnectionEachTime()
+        {
+            // more loads than the connection pool holds: each must give its connection back
+            LinksDAL link = new LinksDAL();
+            link.Title = "Pooled link";
+            LinksDAL.Add(link);
+            DocumentDetails doc = NewDocument("Pooled document", "pooled", true);
+            for (int i = 0; i < 110; i++)
+            {
+                Assert.Equal("Pooled link", new LinksDAL(link.LinkID).Title);
+                Assert.True(Watermark.DefaultWatermark().IsSystemDefault);
+                Assert.Equal("Pooled document.txt", new DocumentDetails(doc.DocumentID, true).FileName);
+                Assert.Equal("pooled", new DocumentDetails(doc.DocumentID, false).Description);
+            }
+            LinksDAL.Delete(link.LinkID);
+            DocumentDetails.Delete(doc.DocumentID);
         }
 
         [Fact]

@@ -33,7 +33,7 @@ namespace BrineTec.Tests
 
         private static List<string> Names(string html)
         {
-            return Regex.Matches(html, "<a href=\"DocumentDownload.aspx\\?documentid=\\d+\">([^<]+)</a>").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+            return Regex.Matches(html, "<a href=\"[^\"]*DocumentDownload.aspx\\?documentid=\\d+\">([^<]+)</a>").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
         }
 
         private static int Total(string html)
@@ -69,6 +69,27 @@ namespace BrineTec.Tests
             Assert.Empty(Names(admin.Html));
             foreach (DocumentDetails d in new[] { a, b, hidden })
                 DocumentDetails.Delete(d.DocumentID);
+        }
+
+        [Fact]
+        public void PagesCountOnlyTheDocumentsTheVisitorIsShown()
+        {
+            int shown = Convert.ToInt32(DataTests.Sql("SELECT COUNT(*) FROM Documents WHERE AllowFriendsREAD = 1"));
+            List<DocumentDetails> added = new List<DocumentDetails> { DataTests.NewDocument("Paged hidden", "paged", false) };
+            for (int i = 0; i < 10; i++)
+                added.Add(DataTests.NewDocument("Paged " + i, "paged", true));
+
+            // an anonymous visitor sees ten rows a page; the ten new ones fill the end of one page and the start of the next
+            WebSession visitor = new WebSession();
+            visitor.Get("/Friends/GetBrineTec-FREE.aspx");
+            List<string> names = new List<string>();
+            foreach (int page in new[] { shown / 10 + 1, shown / 10 + 2 })
+            {
+                visitor.PostBack("", new Dictionary<string, string> { { "__EVENTTARGET", "ctl00$Main$ObjectGrid" }, { "__EVENTARGUMENT", "Page$" + page } });
+                names.AddRange(Names(visitor.Html).Where(n => n.StartsWith("Paged ")));
+            }
+            Assert.Equal(Enumerable.Range(0, 10).Select(i => "Paged " + i), names);
+            added.ForEach(d => DocumentDetails.Delete(d.DocumentID));
         }
 
         [Fact]

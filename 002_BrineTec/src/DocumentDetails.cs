@@ -200,7 +200,7 @@ public class DocumentDetails
     {
         try
         {
-            SqlDataReader myReader = GetDocument(DocumentID);
+            using (SqlDataReader myReader = GetDocument(DocumentID))
             if (myReader != null)
             {
                 if (myReader.Read())
@@ -371,7 +371,7 @@ public class DocumentDetails
         try
         {
             this._documentid = DocumentID;
-            SqlDataReader myReader = GetDocumentDetails(DocumentID);
+            using (SqlDataReader myReader = GetDocumentDetails(DocumentID))
             if (myReader != null)
             {
                 if (myReader.Read())
@@ -668,6 +668,12 @@ public class DocumentDetails
             strSQL += "[Enabled],[Encrypted],[Approved], [IsPublic], [AllowFriendsREAD],[AllowFriendsWRITE],";
             strSQL += "[AllowFriendsDELETE],[AllowRegisteredUsers] ";
             strSQL += "FROM Documents ";
+            // Rows that friends may not read are left out here, so startRowIndex counts only the
+            // rows this user is shown, as TotalNumberOfDocuments does.
+            if ((!HttpContext.Current.User.IsInRole("Administrators")) && (!HttpContext.Current.User.IsInRole("BrineTecOwners")))
+            {
+                strSQL += "WHERE [AllowFriendsREAD] = 1 ";
+            }
             if (IsValidSortExpression(SortExpression))
             {
                 strSQL = strSQL + " ORDER BY " + SortExpression;
@@ -782,6 +788,14 @@ public class DocumentDetails
                 strSQL += "@searchValue + '%') ";
                 strSQL += " OR ([Description] LIKE '%' + ";
                 strSQL += "@searchValue + '%')) ";
+                if ((!HttpContext.Current.User.IsInRole("Administrators")) && (!HttpContext.Current.User.IsInRole("BrineTecOwners")))
+                {
+                    strSQL += "AND [AllowFriendsREAD] = 1 ";
+                }
+            }
+            else if ((!HttpContext.Current.User.IsInRole("Administrators")) && (!HttpContext.Current.User.IsInRole("BrineTecOwners")))
+            {
+                strSQL += "WHERE [AllowFriendsREAD] = 1 ";
             }
             if (IsValidSortExpression(SortExpression))
             {
@@ -991,15 +1005,15 @@ public class DocumentDetails
                             myDocument = new DocumentDetails((int)myReader["DocumentID"]);
                             if (myDocument != null)
                             {
-                                myDocument.FileName = (string)myReader["FileName"];
-                                myDocument.DisplayName = (string)myReader["DisplayName"];
-                                myDocument.Description = (string)myReader["Description"];
-                                myDocument.AuthorUserID = (string)myReader["AuthorUserID"];
+                                myDocument.FileName = myReader["FileName"].ToString();
+                                myDocument.DisplayName = myReader["DisplayName"].ToString();
+                                myDocument.Description = myReader["Description"].ToString();
+                                myDocument.AuthorUserID = myReader["AuthorUserID"].ToString();
                                 myDocument.CreatedDate = (DateTime)myReader["CreatedDate"];
                                 myDocument.LastAccessed = (DateTime)myReader["LastAccessed"];
                                 myDocument.LastModified = (DateTime)myReader["LastModified"];
-                                myDocument.Content = (byte[])myReader["Content"];
-                                myDocument.ContentType = (string)myReader["ContentType"];
+                                myDocument.Content = myReader["Content"] as byte[];
+                                myDocument.ContentType = myReader["ContentType"].ToString();
                                 myDocument.ContentSize = (int)myReader["ContentSize"];
                                 myDocument.Enabled = (bool)myReader["Enabled"];
                                 myDocument.Encrypted = (bool)myReader["Encrypted"];

@@ -187,7 +187,7 @@ public class LinksDAL
 	{
 		try
 		{
-			SqlDataReader rdr = GetLink(LinkID);
+			using (SqlDataReader rdr = GetLink(LinkID))
 			if (rdr !=null && rdr.Read())
 			{
 				if ((rdr["LinkID"] != System.DBNull.Value))
@@ -218,7 +218,7 @@ public class LinksDAL
 		{
 			if(e.GetType().ToString() !="System.Threading.ThreadAbortException")
 
-		return;
+		throw;
 		}
 	}
 

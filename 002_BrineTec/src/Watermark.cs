@@ -168,8 +168,7 @@ public class Watermark
 
 		try
 		{
-			SqlDataReader wmReader = GetWatermark(WatermarkGUID);
-
+			using (SqlDataReader wmReader = GetWatermark(WatermarkGUID))
 			if (wmReader != null && wmReader.Read())
 			{
 				if (wmReader["WatermarkGUID"] != DBNull.Value)
