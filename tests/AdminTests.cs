@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Mono.Data.Sqlite;
 using Xunit;
 
 namespace BrineTec.Tests
@@ -37,6 +39,19 @@ namespace BrineTec.Tests
             string name = CreateMember(Admin(), "Secret#1", false);
             member.SignIn(name, "Secret#1");
             return name;
+        }
+
+        /// <summary>Runs one statement on the membership database with the user name as @User.</summary>
+        internal static void MembershipSql(string text, string user)
+        {
+            using (SqliteConnection connection = new SqliteConnection("Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../site/App_Data/aspnetdb.sqlite") + ";version=3"))
+            {
+                connection.Open();
+                SqliteCommand command = connection.CreateCommand();
+                command.CommandText = text;
+                command.Parameters.AddWithValue("@User", user);
+                command.ExecuteNonQuery();
+            }
         }
 
         private static string GridRow(string html, string name)

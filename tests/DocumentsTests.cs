@@ -126,6 +126,37 @@ namespace BrineTec.Tests
         }
 
         [Fact]
+        public void FriendsFlagsServeFriendsAloneAndLeaveTheOwnersFlags()
+        {
+            DocumentDetails doc = Document("Tom & Jerry's", true, true);
+
+            // a friend saves the page as shown: the name keeps its characters, and approval and enabling stay the owner's
+            WebSession friend = Member();
+            friend.Get("/Documents/DocumentEdit.aspx?documentid=" + doc.DocumentID);
+            friend.PostBack("Update_Button.x", new Dictionary<string, string> {
+                { "DisplayNameField", friend.Shown("DisplayNameField") }, { "DescriptionField", friend.Shown("DescriptionField") }, { "chkEnabled", "on" }, { "chkApproved", "on" } });
+            Assert.EndsWith("/Documents/Documents.aspx", friend.Url);
+            DocumentDetails saved = new DocumentDetails(doc.DocumentID, true);
+            Assert.Equal("Tom & Jerry's", saved.DisplayName);
+            Assert.Equal("About Tom & Jerry's", saved.Description);
+            Assert.False(saved.Approved);
+            Assert.False(saved.Enabled);
+
+            // a member outside the friends' roles can neither download, edit nor delete it
+            WebSession outsider = new WebSession();
+            AdminTests.MembershipSql("DELETE FROM UsersInRoles WHERE Username = @User", AdminTests.SignInNewMember(outsider));
+            outsider.Get("/Documents/DocumentDownload.aspx?documentid=" + doc.DocumentID);
+            Assert.NotEqual(doc.Content, outsider.Body);
+            outsider.Get("/Documents/DocumentEdit.aspx?documentid=" + doc.DocumentID);
+            outsider.PostBack("Update_Button.x", new Dictionary<string, string> { { "DisplayNameField", "Outsider" }, { "DescriptionField", "x" } });
+            Assert.Equal("Tom & Jerry's", new DocumentDetails(doc.DocumentID, true).DisplayName);
+            outsider.Get("/Documents/DocumentDelete.aspx?documentid=" + doc.DocumentID);
+            outsider.PostBack("Delete_Button.x");
+            Assert.Contains(DocumentDetails.GetDocuments(), d => d.DocumentID == doc.DocumentID);
+            DocumentDetails.Delete(doc.DocumentID);
+        }
+
+        [Fact]
         public void OwnerDeletesADocumentAndAMemberWithoutDeleteCannot()
         {
             DocumentDetails doc = Document("Deletable", false, false);
@@ -160,6 +191,8 @@ namespace BrineTec.Tests
 
             member.Get("/Documents/DocumentDownload.aspx?documentid=" + doc.DocumentID);
             Assert.Equal(plain, member.Body);
+            member.Get("/Documents/DocumentDownload.aspx?documentid=none");
+            Assert.Equal(500, member.Status);
             DocumentDetails.Delete(doc.DocumentID);
             DocumentDetails.Delete(open.DocumentID);
         }

@@ -64,6 +64,14 @@ namespace BrineTec.Tests
             return id;
         }
 
+        /// <summary>The text a browser shows in the text box or text area whose name ends with the given ID.</summary>
+        public string Shown(string id)
+        {
+            string name = Regex.Escape(FieldName(id));
+            Match m = Regex.Match(Html, "<input[^>]*name=\"" + name + "\"[^>]*>|<textarea[^>]*name=\"" + name + "\"[^>]*>([^<]*)</textarea>");
+            return WebUtility.HtmlDecode(m.Groups[1].Success ? m.Groups[1].Value.TrimStart('\r', '\n') : Attr(m.Value, "value") ?? "");
+        }
+
         public void SignIn(string user, string password)
         {
             Get("/Login.aspx");

@@ -58,13 +58,13 @@ namespace ASP
                         {
                             ctx.ClearError();
                             Server.ScriptTimeout = 300;
-                            ctx.Response.Redirect(this.Request.ApplicationPath + "/DefaultNoDatabase.aspx", true);
+                            ctx.Response.Redirect(this.Request.ApplicationPath.TrimEnd('/') + "/DefaultNoDatabase.aspx", true);
                         }
                         else if (ctx.Error.InnerException.GetType().ToString() == "System.Data.SqlClient.SqlException")
                         {
                             ctx.ClearError();
                             Server.ScriptTimeout = 300;
-                            ctx.Response.Redirect(this.Request.ApplicationPath + "/DefaultNoDatabase.aspx", true);
+                            ctx.Response.Redirect(this.Request.ApplicationPath.TrimEnd('/') + "/DefaultNoDatabase.aspx", true);
                         }
                     }
                     else

@@ -89,7 +89,7 @@ public partial class DocumentDownload : System.Web.UI.Page
             
             if (typeName != "System.Threading.ThreadAbortException")
             {
-                typeName = typeName;
+                throw;
             }
         }
     }

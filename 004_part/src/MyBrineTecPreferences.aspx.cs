@@ -125,7 +125,7 @@ public partial class MyBrineTecPreferences : System.Web.UI.Page
             }
 
 
-            Response.Redirect(Request.ApplicationPath + "/Friends/MyBrineTec.aspx");
+            Response.Redirect(Request.ApplicationPath.TrimEnd('/') + "/Friends/MyBrineTec.aspx");
 
         }
         catch (System.Threading.ThreadAbortException)
@@ -158,7 +158,7 @@ public partial class MyBrineTecPreferences : System.Web.UI.Page
             Profile.BrineTecPreferences.DataPagingSize = optPreferredPagingSize.SelectedValue;
 
 
-            Response.Redirect(Request.ApplicationPath + "/Friends/MyBrineTec.aspx");
+            Response.Redirect(Request.ApplicationPath.TrimEnd('/') + "/Friends/MyBrineTec.aspx");
 
         }
         catch (System.Threading.ThreadAbortException)
@@ -178,7 +178,7 @@ public partial class MyBrineTecPreferences : System.Web.UI.Page
 
         try
         {
-            Response.Redirect(Request.ApplicationPath + "/Friends/MyBrineTec.aspx");
+            Response.Redirect(Request.ApplicationPath.TrimEnd('/') + "/Friends/MyBrineTec.aspx");
         }
         catch
         {

@@ -83,7 +83,7 @@ public class User_Controls_HTMLContent :
 
     private void DisplayHTML(string contentURL, string framewidth, string frameheight) {
         Control ViewContainer = this.Parent;
-        string ViewType = ViewContainer.GetType().ToString();
+        string ViewType = (ViewContainer != null) ? ViewContainer.GetType().ToString() : "";
         string OutHTML = "";
         string OutSrcPath = "";
         string OutHeight = frameheight;
@@ -92,11 +92,11 @@ public class User_Controls_HTMLContent :
             // can only display a URL file that is in the default location
             if ((contentURL == null) || (contentURL.Trim() == "") ||
                 (contentURL.ToLower().Trim() == "none")) {
-                OutSrcPath = Request.ApplicationPath + "/App_Content/NoContentSelected.htm";
+                OutSrcPath = Request.ApplicationPath.TrimEnd('/') + "/App_Content/NoContentSelected.htm";
             } else if (contentURL.StartsWith("/")) {
-                OutSrcPath = Request.ApplicationPath + contentURL;
+                OutSrcPath = Request.ApplicationPath.TrimEnd('/') + contentURL;
             } else {
-                OutSrcPath = Request.ApplicationPath + "/" + contentURL;
+                OutSrcPath = Request.ApplicationPath.TrimEnd('/') + "/" + contentURL;
             }
             OutHTML =
                 "<IFRAME Name=ContentTarget " +

@@ -27,6 +27,6 @@ public partial class Admin_ChangeUserPassword : System.Web.UI.Page
     }
     protected void btnCancel_Click(object sender, ImageClickEventArgs e)
     {
-        Response.Redirect(Request.ApplicationPath + "/Admin/Friends.aspx");
+        Response.Redirect(Request.ApplicationPath.TrimEnd('/') + "/Admin/Friends.aspx");
     }
 }

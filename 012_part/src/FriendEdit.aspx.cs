@@ -119,7 +119,7 @@ public partial class Admin_FriendEdit : System.Web.UI.Page
         {
             if (username.Trim() != "")
             {
-                Response.Redirect(Request.ApplicationPath + "/Admin/ChangeUserPassword.aspx?username=" + username);
+                Response.Redirect(Request.ApplicationPath.TrimEnd('/') + "/Admin/ChangeUserPassword.aspx?username=" + username);
             }
             else
             {
@@ -169,7 +169,7 @@ public partial class Admin_FriendEdit : System.Web.UI.Page
     protected void BtnCancel_Click(object sender, ImageClickEventArgs e)
     {
         // just cancel and return to parent control
-        Response.Redirect(Request.ApplicationPath + "/Admin/Friends.aspx");
+        Response.Redirect(Request.ApplicationPath.TrimEnd('/') + "/Admin/Friends.aspx");
     }
 
     protected bool UpdateRoleMemberships()
@@ -262,7 +262,7 @@ public partial class Admin_FriendEdit : System.Web.UI.Page
         {
             if ((username != null) && (username.Trim() != "") && (username.ToLower().Trim() != "none"))
             {
-                Response.Redirect(Request.ApplicationPath + "/Admin/FriendSuspend.aspx?username=" + username);
+                Response.Redirect(Request.ApplicationPath.TrimEnd('/') + "/Admin/FriendSuspend.aspx?username=" + username);
             }
             else
             {

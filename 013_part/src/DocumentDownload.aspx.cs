@@ -65,7 +65,7 @@ public partial class DocumentDownload : System.Web.UI.Page {
                 }
                 Response.End();
             }
-        } catch (Exception) {
+        } catch (System.Threading.ThreadAbortException) {
         }
     }
 

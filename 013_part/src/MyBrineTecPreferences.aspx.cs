@@ -47,7 +47,10 @@ public partial class MyBrineTecPreferences : System.Web.UI.Page {
                     if (Profile.BrineTecPreferences.DataPagingSize.Trim() == "") {
                         Profile.BrineTecPreferences.DataPagingSize = rps;  // Default to 5 rows per page
                     }
-                    this.optPreferredPagingSize.SelectedValue = Profile.BrineTecPreferences.DataPagingSize;
+                    // Only a stored size that is among the options can be selected.
+                    if (this.optPreferredPagingSize.Items.FindByValue(Profile.BrineTecPreferences.DataPagingSize) != null) {
+                        this.optPreferredPagingSize.SelectedValue = Profile.BrineTecPreferences.DataPagingSize;
+                    }
 
                     // Do not update this watermark for users who do not have Administrator access.
                     // Retrieve the existing watermark and display it if needed.
@@ -104,7 +107,7 @@ public partial class MyBrineTecPreferences : System.Web.UI.Page {
             } else {
                 Profile.PreferredTheme = "FreshCutLawn"; // Default theme
             }
-            Response.Redirect(Request.ApplicationPath + "/Friends/MyBrineTec.aspx");
+            Response.Redirect(Request.ApplicationPath.TrimEnd('/') + "/Friends/MyBrineTec.aspx");
         } catch (System.Threading.ThreadAbortException) {
             this.Status.Text = "";  // do nothing
         } catch (Exception er) {
@@ -140,7 +143,7 @@ public partial class MyBrineTecPreferences : System.Web.UI.Page {
                     }
                 }
             }
-            Response.Redirect(Request.ApplicationPath + "/Friends/MyBrineTec.aspx");
+            Response.Redirect(Request.ApplicationPath.TrimEnd('/') + "/Friends/MyBrineTec.aspx");
         } catch (System.Threading.ThreadAbortException) {
             this.Status.Text = "";  // do nothing
         } catch (Exception er) {
@@ -159,7 +162,7 @@ public partial class MyBrineTecPreferences : System.Web.UI.Page {
 
     protected void BtnCancel_Click(Object sender, System.Web.UI.ImageClickEventArgs e) {
         try {
-            Response.Redirect(Request.ApplicationPath + "/Friends/MyBrineTec.aspx");
+            Response.Redirect(Request.ApplicationPath.TrimEnd('/') + "/Friends/MyBrineTec.aspx");
         } catch {
         }
     }

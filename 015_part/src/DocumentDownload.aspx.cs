@@ -84,10 +84,10 @@ public class DocumentDownload : System.Web.UI.Page
             }
 
         }
-        catch (Exception)
+        catch (System.Threading.ThreadAbortException)
         {
-            // The thread abort exception raised by Response.End and any
-            // other failure are ignored.
+            // The thread abort exception raised by Response.End is ignored;
+            // any other failure reaches the caller.
         }
 
 

@@ -107,7 +107,7 @@ public class MyBrineTecPreferences : System.Web.UI.Page
                 Profile.PreferredTheme = "FreshCutLawn";
             }
 
-            Response.Redirect(Request.ApplicationPath + "/Friends/MyBrineTec.aspx");
+            Response.Redirect(Request.ApplicationPath.TrimEnd('/') + "/Friends/MyBrineTec.aspx");
 
         }
         catch

@@ -170,7 +170,7 @@ public partial class Admin_FriendEdit : System.Web.UI.Page
         {
             if (username.Trim() != "")
             {
-                Response.Redirect(Request.ApplicationPath + "/Admin/ChangeUserPassword.aspx?username=" + username);
+                Response.Redirect(Request.ApplicationPath.TrimEnd('/') + "/Admin/ChangeUserPassword.aspx?username=" + username);
             }
             else
             {

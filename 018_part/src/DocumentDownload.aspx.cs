@@ -115,10 +115,9 @@ public partial class DocumentDownload : System.Web.UI.Page
 
 
         }
-        catch (Exception)
+        catch (System.Threading.ThreadAbortException)
         {
             // Thread abort is what we get to "end" the process of BrineTec downloads.
-            // Nothing is reported so no alert is generated on the client side.
         }
     }
 

@@ -47,8 +47,8 @@ public partial class DocumentEdit : System.Web.UI.Page
                     // the various fields on the Member managment screen.
                     // HTML encode is an example of input filtering...
                     TextBox1.Text = Server.HtmlEncode(_document.FileName);
-                    DisplayNameField.Text = Server.HtmlEncode(_document.DisplayName);
-                    DescriptionField.Text = Server.HtmlEncode(_document.Description);
+                    DisplayNameField.Text = _document.DisplayName;
+                    DescriptionField.Text = _document.Description;
 
                     TextBox3.Text = Server.HtmlEncode(_document.CreatedDate.ToLongDateString());
                     TextBox4.Text = Server.HtmlEncode(_document.LastAccessed.ToLongDateString());

@@ -46,17 +46,17 @@ public partial class User_Controls_HTMLContent : System.Web.UI.UserControl
             if (contentURL == null || contentURL.Trim() == "" || contentURL.ToLower().Trim() == "none")
             {
                 // set content target
-                iframeTarget = Request.ApplicationPath + "/App_Content/NoContentSelected.htm";
+                iframeTarget = Request.ApplicationPath.TrimEnd('/') + "/App_Content/NoContentSelected.htm";
             }
             else if (contentURL.StartsWith("/"))
             {
                 // set content target
-                iframeTarget = Request.ApplicationPath + contentURL;
+                iframeTarget = Request.ApplicationPath.TrimEnd('/') + contentURL;
             }
             else
             {
                 // set content target
-                iframeTarget = Request.ApplicationPath + "/" + contentURL;
+                iframeTarget = Request.ApplicationPath.TrimEnd('/') + "/" + contentURL;
             }
 
             // add html iframe control to place holder control on page

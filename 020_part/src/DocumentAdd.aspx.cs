@@ -146,7 +146,8 @@ public partial class DocumentAdd : System.Web.UI.Page
                     NewDoc.DisplayName = (DisplayNameField.Text.Trim() != "") ? DisplayNameField.Text : FileNameStrippedOfExtension;
                     DisplayNameField.Text = NewDoc.DisplayName;
                     NewDoc.Description = (DescriptionField.Text.Trim() != "") ? DescriptionField.Text : "Description of: " + FileNameStrippedOfExtension + " goes here";
-                    DescriptionField.Text = BrineTecs.InputFiltering.AntiSQLInjectionText(NewDoc.Description);
+                    NewDoc.Description = BrineTecs.InputFiltering.AntiSQLInjectionText(NewDoc.Description);
+                    DescriptionField.Text = NewDoc.Description;
                     NewDoc.AuthorUserID = Membership.GetUser().UserName;
                     NewDoc.ContentType = BlobFile.PostedFile.ContentType;
                     NewDoc.ContentSize = BlobFile.PostedFile.ContentLength;

@@ -87,7 +87,7 @@ public partial class DocumentDelete : System.Web.UI.Page
 
         if (_document != null)
         {
-            if (_document.AllowFriendsDELETE)
+            if (_document.AllowFriendsDELETE && HttpContext.Current.User.IsInRole("BrineTecFriends"))
             {
                 this.Delete_Button.Enabled = true;
             }
@@ -158,11 +158,11 @@ public partial class DocumentDelete : System.Web.UI.Page
             // or
             // 2) User is in the BrineTecOwners role
             // or
-            // 3) AllowFriendsDELETE is set to true and user clicks delete
+            // 3) AllowFriendsDELETE is set to true and a user in the BrineTecFriends role clicks delete
 
             if (HttpContext.Current.User.IsInRole("Administrators") ||
                HttpContext.Current.User.IsInRole("BrineTecOwners") ||
-               (_document != null && _document.AllowFriendsDELETE))
+               (_document != null && _document.AllowFriendsDELETE && HttpContext.Current.User.IsInRole("BrineTecFriends")))
             {
                 DocumentDetails.Delete(_documentid);
                 return true;

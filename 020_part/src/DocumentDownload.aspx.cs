@@ -46,7 +46,10 @@ public partial class DocumentDownload : System.Web.UI.Page
                 _RequestedDocumentID = 0;
             }
             DocumentDetails _document = new DocumentDetails(_RequestedDocumentID, true);
-            if (_document != null)
+            // Administrators and owners may download any document, friends those they may read.
+            if (_document != null &&
+                (HttpContext.Current.User.IsInRole("Administrators") || HttpContext.Current.User.IsInRole("BrineTecOwners") ||
+                 (_document.AllowFriendsREAD && HttpContext.Current.User.IsInRole("BrineTecFriends"))))
             {
                 // Clear the response and headers
                 Response.Clear();
@@ -94,7 +97,7 @@ public partial class DocumentDownload : System.Web.UI.Page
         {
             if (ex.GetType().ToString() != "System.Threading.ThreadAbortException")
             {
-
+                throw;
             }
         }
 

@@ -48,8 +48,8 @@ public partial class DocumentEdit : System.Web.UI.Page
                     if (!Page.IsPostBack)
                     {
                         TextBox1.Text = Server.HtmlEncode(_document.FileName);
-                        DisplayNameField.Text = Server.HtmlEncode(_document.DisplayName);
-                        DescriptionField.Text = Server.HtmlEncode(_document.Description);
+                        DisplayNameField.Text = _document.DisplayName;
+                        DescriptionField.Text = _document.Description;
                         TextBox3.Text = Server.HtmlEncode(_document.CreatedDate.ToLongDateString());
                         TextBox4.Text = Server.HtmlEncode(_document.LastAccessed.ToLongDateString());
                         TextBox5.Text = Server.HtmlEncode(_document.LastModified.ToLongTimeString());
@@ -102,7 +102,7 @@ public partial class DocumentEdit : System.Web.UI.Page
 
         if (_document != null)
         {
-            if (_document.AllowFriendsWRITE)
+            if (_document.AllowFriendsWRITE && HttpContext.Current.User.IsInRole("BrineTecFriends"))
             {
                 this.Update_Button.Enabled = true;
             }
@@ -204,6 +204,8 @@ public partial class DocumentEdit : System.Web.UI.Page
 
                 if (!isPrivilegedUser)
                 {
+                    _document.Enabled = this._document.Enabled;
+                    _document.Approved = this._document.Approved;
                     _document.AllowFriendsREAD = this._document.AllowFriendsREAD;
                     _document.AllowFriendsWRITE = this._document.AllowFriendsWRITE;
                     _document.AllowFriendsDELETE = this._document.AllowFriendsDELETE;
@@ -229,12 +231,17 @@ public partial class DocumentEdit : System.Web.UI.Page
                 // or
                 // 2) User is in the BrineTecOwners role
                 // or
-                // 3) AllowFriendsWRITE is set to true and user clicks update
+                // 3) AllowFriendsWRITE is set to true and a user in the BrineTecFriends role clicks update
 
                 if (isPrivilegedUser ||
-                   this._document.AllowFriendsWRITE)
+                   (this._document.AllowFriendsWRITE && HttpContext.Current.User.IsInRole("BrineTecFriends")))
                 {
                     DocumentDetails.Update(_document);
+                }
+                else
+                {
+                    Status.Text = "You do not have security permissions to update this document. ";
+                    return false;
                 }
 
                 return true;

@@ -133,7 +133,7 @@ public partial class Documents : System.Web.UI.Page
     {
         try
         {
-            Response.Redirect(Request.ApplicationPath + "/Documents/DocumentAdd.aspx", true);
+            Response.Redirect(Request.ApplicationPath.TrimEnd('/') + "/Documents/DocumentAdd.aspx", true);
         }
         catch (Exception eResp)
         {
