@@ -42,7 +42,7 @@ namespace BrineTec.Tests
         }
 
         /// <summary>Runs one statement on the membership database with the user name as @User.</summary>
-        internal static void MembershipSql(string text, string user)
+        internal static object MembershipSql(string text, string user)
         {
             using (SqliteConnection connection = new SqliteConnection("Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../site/App_Data/aspnetdb.sqlite") + ";version=3"))
             {
@@ -50,7 +50,7 @@ namespace BrineTec.Tests
                 SqliteCommand command = connection.CreateCommand();
                 command.CommandText = text;
                 command.Parameters.AddWithValue("@User", user);
-                command.ExecuteNonQuery();
+                return command.ExecuteScalar();
             }
         }
 
@@ -76,6 +76,8 @@ namespace BrineTec.Tests
             row = GridRow(admin.Html, plain);
             Assert.Contains("AFriend.png", row);
             Assert.Contains("spacer.gif", row);
+            Assert.Equal("FreshCutLawn", FriendsTests.Stored(plain, "PreferredTheme"));
+            Assert.Equal("25", FriendsTests.Stored(plain, "BrineTecPreferences.DataPagingSize"));
 
             // the administrator is still signed in as themself
             admin.Get("/Admin/Links.aspx");
@@ -95,6 +97,27 @@ namespace BrineTec.Tests
             string row = GridRow(admin.Html, name);
             Assert.Contains("changed." + name + "@example.org", row);
             Assert.Contains("ADisabledFriend.png", row);
+        }
+
+        [Fact]
+        public void MemberPagesSaveTheNameEmailAndAdministratorsRoleAsShown()
+        {
+            WebSession admin = Admin();
+            string name = CreateMember(admin, "Secret#1", true);
+            MembershipSql("UPDATE Users SET Comment = 'Tom & Jerry''s', Email = 'o''brien@example.org' WHERE Username = @User", name);
+            foreach (string page in new[] { "/Admin/FinalCreateUserWizardStep.aspx?username=", "/Admin/FriendEdit.aspx?username=" })
+            {
+                // an administrator outside the owners' role is shown with the box checked, and a save keeps the role
+                MembershipSql("DELETE FROM UsersInRoles WHERE Username = @User AND Rolename = 'BrineTecOwners'", name);
+                admin.Get(page + name);
+                Assert.Matches("name=\"ctl00\\$Main\\$CheckBox3\" checked", admin.Html);
+                admin.PostBack("BtnUpdate.x", new Dictionary<string, string> {
+                    { "TextBox2", admin.Shown("TextBox2") }, { "FullNameField", admin.Shown("FullNameField") }, { "CheckBox1", "on" }, { "CheckBox3", "on" } });
+                Assert.EndsWith("/Admin/Friends.aspx", admin.Url);
+                Assert.Equal("Tom & Jerry's", MembershipSql("SELECT Comment FROM Users WHERE Username = @User", name));
+                Assert.Equal("o'brien@example.org", MembershipSql("SELECT Email FROM Users WHERE Username = @User", name));
+                Assert.Equal(1L, MembershipSql("SELECT COUNT(*) FROM UsersInRoles WHERE Username = @User AND Rolename = 'Administrators'", name));
+            }
         }
 
         [Fact]
@@ -179,6 +202,28 @@ namespace BrineTec.Tests
             admin.PostBack("BtnUpdate.x");
             Assert.DoesNotContain(title, admin.Html);
             Assert.Equal(before, LinksDAL.TotalNumberOfLinks());
+        }
+
+        [Fact]
+        public void LinkKeepsItsTextAsShownAndAnUnknownAuthorDoesNotStopItsPages()
+        {
+            LinksDAL link = new LinksDAL();
+            link.Title = "Tom & Jerry's";
+            link.Url = "http://example.org/?a=1&b=2";
+            link.Description = "Cats & mice";
+            link.AuthorUserID = "nobody." + Guid.NewGuid().ToString("N").Substring(0, 6);
+            LinksDAL.Add(link);
+            WebSession admin = Admin();
+            admin.Get("/Admin/LinkEdit.aspx?linkid=" + link.LinkID);
+            admin.PostBack("BtnUpdate.x", new Dictionary<string, string> {
+                { "TitleField", admin.Shown("TitleField") }, { "URLField", admin.Shown("URLField") }, { "DescriptionField", admin.Shown("DescriptionField") }, { "chkEnabled", "on" } });
+            Assert.EndsWith("/Admin/Links.aspx", admin.Url);
+            LinksDAL saved = new LinksDAL(link.LinkID);
+            Assert.Equal(new[] { "Tom & Jerry's", "http://example.org/?a=1&b=2", "Cats & mice" }, new[] { saved.Title, saved.Url, saved.Description });
+
+            admin.Get("/Admin/LinkDelete.aspx?linkid=" + link.LinkID);
+            admin.PostBack("BtnUpdate.x");
+            Assert.DoesNotContain(LinksDAL.GetPagedLinks(), l => l.LinkID == link.LinkID);
         }
 
         [Fact]

@@ -23,7 +23,7 @@ namespace BrineTec.Tests
             return Enumerable.Range(0, count).Select(i => DataTests.NewDocument("Paging " + i, "paging", true)).ToList();
         }
 
-        private static object Stored(string user, string name, string newValue = null)
+        internal static object Stored(string user, string name, string newValue = null)
         {
             using (SqliteConnection connection = new SqliteConnection("Data Source=" + Path.Combine(AppData, "aspnetdb.sqlite") + ";version=3"))
             {

@@ -17,7 +17,8 @@ public partial class Admin_Details_aspx : System.Web.UI.Page
         if (!IsPostBack)
         {
             // If we have a value for the PageIndex, then display that page; otherwise default to the first page
-            int pageIndex = Convert.ToInt32(Request.QueryString["Page"]);
+            int pageIndex;
+            int.TryParse(Request.QueryString["Page"], out pageIndex);
             if (pageIndex >= 0)
                 FormView1.PageIndex = pageIndex;
         }

@@ -28,12 +28,12 @@ public partial class Admin_FinalCreateUserWizardStep : System.Web.UI.Page
                 if (_friend != null && !Page.IsPostBack)
                 {
                     TextBox1.Text = Server.HtmlEncode(_friend.UserName);
-                    TextBox2.Text = Server.HtmlEncode(_friend.Email);
-                    FullNameField.Text = Server.HtmlEncode(_friend.Comment);
+                    TextBox2.Text = _friend.Email;
+                    FullNameField.Text = _friend.Comment;
                     TextBox3.Text = Server.HtmlEncode(_friend.CreationDate.ToLongDateString());
-                    // The owners box is ticked only from BrineTecOwners membership, though ticking
-                    // it later grants Administrators as well.
-                    CheckBox3.Checked = Roles.IsUserInRole(_friend.UserName, "BrineTecOwners");
+                    // The owners box is ticked from BrineTecOwners or Administrators membership, as
+                    // ticking it grants both and clearing it removes both.
+                    CheckBox3.Checked = Roles.IsUserInRole(_friend.UserName, "BrineTecOwners") || Roles.IsUserInRole(_friend.UserName, "Administrators");
                     // The friends box is forced on and disabled, so every member set up here is
                     // meant to gain the friend roles.
                     CheckBox4.Checked = true;

@@ -66,8 +66,8 @@ public partial class Admin_FriendDelete : System.Web.UI.Page
                 string[] rolearray = System.Web.Security.Roles.GetRolesForUser(username);
 
                 // Roles are cleared first, so the member holds no role entries by the time the
-                // account itself is deleted.
-                if (rolearray != null)
+                // account itself is deleted; a member without roles has none to clear.
+                if (rolearray != null && rolearray.Length > 0)
                 {
                     System.Web.Security.Roles.RemoveUserFromRoles(username, rolearray);
                 }

@@ -219,7 +219,7 @@ public partial class Friends_aspx : System.Web.UI.Page
         }
 
         // redirect to manage user profile
-        Response.Redirect("~/Admin/FinalCreateUserWizardStep.aspx?username=" + newname);
+        Response.Redirect("~/Admin/FinalCreateUserWizardStep.aspx?username=" + Server.UrlEncode(newname));
     }
 
     protected string GetUserStateImage(string username, bool isapproved, bool isonline)

@@ -31,13 +31,14 @@ public partial class Admin_LinkEdit : System.Web.UI.Page
                 _linksDAL = new LinksDAL(_linkid);
                 if (_linksDAL != null && !Page.IsPostBack)
                 {
-                    TitleField.Text = Server.HtmlEncode(_linksDAL.Title);
-                    URLField.Text = Server.HtmlEncode(_linksDAL.Url);
-                    DescriptionField.Text = Server.HtmlEncode(_linksDAL.Description);
+                    TitleField.Text = _linksDAL.Title;
+                    URLField.Text = _linksDAL.Url;
+                    DescriptionField.Text = _linksDAL.Description;
                     CreatedDateField.Text = Server.HtmlEncode(_linksDAL.CreatedDate.ToLongDateString());
                     // The author shown is the Comment of the member whose user name is stored on
-                    // the link.
-                    AuthorUserIDField.Text = Membership.GetUser(Server.HtmlEncode(_linksDAL.AuthorUserID)).Comment;
+                    // the link, or that user name when no such member exists.
+                    MembershipUser author = Membership.GetUser(_linksDAL.AuthorUserID);
+                    AuthorUserIDField.Text = (author != null) ? author.Comment : _linksDAL.AuthorUserID;
                     chkEnabled.Checked = _linksDAL.Enabled;
                     chkPublic.Checked = _linksDAL.IsPublic;
                 }

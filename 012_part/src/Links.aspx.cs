@@ -113,7 +113,7 @@ public partial class Admin_Links : System.Web.UI.Page
     {
         int NumObjects = LinksDAL.TotalNumberOfLinks();
 
-        string strTotalObjects = NumObjects.ToString("#####") + " ";
+        string strTotalObjects = NumObjects.ToString("####0") + " ";
 
         strTotalObjects += NumObjects > 1 ? " links " : " link ";
         strTotalObjects += "in total";

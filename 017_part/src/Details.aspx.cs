@@ -12,12 +12,13 @@ public partial class Admin_Details_aspx
     {
 
         // Runs only on the first request, so FormView paging on postbacks is not reset by the
-        // query string. A missing Page value converts to 0, the first record, and negative values
-        // keep the FormView default.
+        // query string. A missing or unreadable Page value gives 0, the first record, and negative
+        // values keep the FormView default.
         if (!IsPostBack)
         {
             // get the index of the requested page from the querystring
-            int pageIndex = Convert.ToInt32(Request.QueryString["Page"]);
+            int pageIndex;
+            int.TryParse(Request.QueryString["Page"], out pageIndex);
 
             // set the FormView1 to the required page
             if (pageIndex >= 0)

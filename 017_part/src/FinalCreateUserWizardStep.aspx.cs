@@ -37,18 +37,19 @@ public partial class Admin_FinalCreateUserWizardStep
                 if (_friend != null && this.Page.IsPostBack == false)
                 {
                     this.TextBox1.Text = Server.HtmlEncode(_friend.UserName);
-                    this.TextBox2.Text = Server.HtmlEncode(_friend.Email);
+                    this.TextBox2.Text = _friend.Email;
 
                     // The membership Comment field holds the member's full name, and
                     // UpdateThisFriend writes it back there.
-                    this.FullNameField.Text = Server.HtmlEncode(_friend.Comment);
+                    this.FullNameField.Text = _friend.Comment;
 
                     this.TextBox3.Text = Server.HtmlEncode(
                         _friend.CreationDate.ToLongDateString());
 
-                    // Checked when the member already has the owner role; UpdateRoleMemberships
-                    // reads this box as membership in both Administrators and BrineTecOwners.
-                    this.CheckBox3.Checked = (System.Web.Security.Roles.IsUserInRole(_friend.UserName, "BrineTecOwners") ? true : false);
+                    // Checked when the member already has the owner or the administrator role;
+                    // UpdateRoleMemberships reads this box as membership in both Administrators and
+                    // BrineTecOwners.
+                    this.CheckBox3.Checked = (System.Web.Security.Roles.IsUserInRole(_friend.UserName, "BrineTecOwners") || System.Web.Security.Roles.IsUserInRole(_friend.UserName, "Administrators") ? true : false);
 
                     // The friend box is set on and locked on the first request, so the
                     // administrator cannot clear it and a save keeps the member in Friends and

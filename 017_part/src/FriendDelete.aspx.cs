@@ -110,10 +110,10 @@ public partial class Admin_FriendDelete
             if (username != null && username.Trim() != "" && username.ToLower().Trim() != "none")
             {
                 // Roles are stripped first, then the account is deleted; RemoveUserFromRoles runs
-                // only when the role list is not null.
+                // only when the member holds a role.
                 string [] roleNames = System.Web.Security.Roles.GetRolesForUser(username);
 
-                if (roleNames != null)
+                if (roleNames != null && roleNames.Length > 0)
                 {
                     System.Web.Security.Roles.RemoveUserFromRoles(username, roleNames);
                 }

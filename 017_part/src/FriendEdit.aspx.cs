@@ -31,15 +31,15 @@ public partial class Admin_FriendEdit : System.Web.UI.Page
                     if (!this.Page.IsPostBack)
                     {
                         TextBox1.Text = Server.HtmlEncode(_friend.UserName);
-                        TextBox2.Text = Server.HtmlEncode(_friend.Email);
-                        FullNameField.Text = Server.HtmlEncode(_friend.Comment);
+                        TextBox2.Text = _friend.Email;
+                        FullNameField.Text = _friend.Comment;
                         TextBox3.Text = Server.HtmlEncode(_friend.CreationDate.ToLongDateString());
                         TextBox4.Text = Server.HtmlEncode(_friend.LastActivityDate.ToLongDateString());
                         TextBox5.Text = Server.HtmlEncode(_friend.LastLoginDate.ToLongTimeString());
                         TextBox6.Text = Server.HtmlEncode(_friend.LastPasswordChangedDate.ToLongDateString());
                         CheckBox1.Checked = _friend.IsApproved;
                         CheckBox2.Checked = _friend.IsOnline;
-                        CheckBox3.Checked = (Roles.IsUserInRole(_friend.UserName,"BrineTecOwners") ? true : false);
+                        CheckBox3.Checked = (Roles.IsUserInRole(_friend.UserName,"BrineTecOwners") || Roles.IsUserInRole(_friend.UserName, "Administrators") ? true : false);
                         CheckBox4.Checked = (Roles.IsUserInRole(_friend.UserName, "BrineTecFriends") ? true : false);
                         //This checkbox is not to ever be enabled as it is granted to all BrineTecFriends
                         CheckBox4.Enabled = false;

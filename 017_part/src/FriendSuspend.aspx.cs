@@ -115,7 +115,7 @@ public partial class Admin_FriendSuspend : System.Web.UI.Page
                 {
                     Response.Redirect("~/Admin/Friends.aspx");
                 }
-                else
+                else if (Status.Text == "")
                 {
                     Status.Text = "Update failed...";
                 }

@@ -244,13 +244,15 @@ public partial class Friends_aspx : System.Web.UI.Page
         }
 
         //Set up this users profile info
-        Profile.SetPropertyValue("PreferredTheme", "FreshCutLawn");
-        Profile.BrineTecPreferences.SetPropertyValue("DataPagingSize", "25");
+        ProfileCommon newProfile = (ProfileCommon)System.Web.Profile.ProfileBase.Create(username, true);
+        newProfile.SetPropertyValue("PreferredTheme", "FreshCutLawn");
+        newProfile.BrineTecPreferences.SetPropertyValue("DataPagingSize", "25");
+        newProfile.Save();
 
         //Call the wizard to complete (in this case its just a form submit)
         try
         {
-            Response.Redirect("~/Admin/FinalCreateUserWizardStep.aspx?username=" + username, true);
+            Response.Redirect("~/Admin/FinalCreateUserWizardStep.aspx?username=" + Server.UrlEncode(username), true);
         }
         catch (Exception ex)
         {

@@ -36,7 +36,8 @@ public partial class Admin_LinkDelete : System.Web.UI.Page
 	                    URLField.Text = Server.HtmlEncode(_linksDAL.Url);
 	                    DescriptionField.Text = Server.HtmlEncode(_linksDAL.Description);
 	                    CreatedDateField.Text = Server.HtmlEncode(_linksDAL.CreatedDate.ToLongDateString());
-	                    AuthorUserIDField.Text = Membership.GetUser(Server.HtmlEncode(_linksDAL.AuthorUserID)).Comment;
+	                    MembershipUser author = Membership.GetUser(_linksDAL.AuthorUserID);
+	                    AuthorUserIDField.Text = (author != null) ? author.Comment : _linksDAL.AuthorUserID;
 	                    chkEnabled.Checked = _linksDAL.Enabled;
 	                    chkPublic.Checked = _linksDAL.IsPublic;
 	                }

@@ -29,14 +29,14 @@ public partial class Admin_LinkEdit
 
                 if (_linksDAL != null && this.Page.IsPostBack == false)
                 {
-                    TitleField.Text = Server.HtmlEncode(_linksDAL.Title);
-                    URLField.Text = Server.HtmlEncode(_linksDAL.Url);
-                    DescriptionField.Text = Server.HtmlEncode(_linksDAL.Description);
+                    TitleField.Text = _linksDAL.Title;
+                    URLField.Text = _linksDAL.Url;
+                    DescriptionField.Text = _linksDAL.Description;
                     CreatedDateField.Text = Server.HtmlEncode(_linksDAL.CreatedDate.ToLongDateString());
                     // The author is stored as a user name; the field shows that member's Comment,
-                    // which holds the full name.
-                    AuthorUserIDField.Text = System.Web.Security.Membership.GetUser(
-                        Server.HtmlEncode(_linksDAL.AuthorUserID)).Comment;
+                    // which holds the full name, or the user name when no such member exists.
+                    System.Web.Security.MembershipUser author = System.Web.Security.Membership.GetUser(_linksDAL.AuthorUserID);
+                    AuthorUserIDField.Text = (author != null) ? author.Comment : _linksDAL.AuthorUserID;
                     // The check boxes are set only on the first request, so the administrator's
                     // changes survive the postback.
                     chkEnabled.Checked = _linksDAL.Enabled;

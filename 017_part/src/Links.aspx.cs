@@ -169,7 +169,7 @@ public partial class Admin_Links : System.Web.UI.Page
     {
         int numberofobjects = LinksDAL.TotalNumberOfLinks();
         
-        string totalobjects = numberofobjects.ToString("#####") + " ";
+        string totalobjects = numberofobjects.ToString("####0") + " ";
         totalobjects += (numberofobjects>1) ? " links " : " link ";
         totalobjects += "in total";
         
