@@ -45,6 +45,27 @@ namespace BrineTec.Tests
         }
 
         [Fact]
+        public void PortalSettingsLoadATabWithoutParentAndPoliciesWithoutValue()
+        {
+            DataTests.Sql("INSERT INTO Tabs VALUES ('TOPTAB', 'BRINETECPORTAL', '0000000000A', 'Top', 9, NULL, 0, 1, 'Top', 1, 'n/a')");
+            DataTests.Sql("UPDATE PortalPolicies SET Value = NULL WHERE PolicyID = 'B5930033286843399B2D1682B'");
+            try
+            {
+                object loaded = DataTests.InOwnDomain(() =>
+                {
+                    PortalSettings top = new PortalSettings(3, "TOPTAB");
+                    AppDomain.CurrentDomain.SetData("result", new[] { top.ActiveTab.TabName, top.ActiveTab.ParentTabID, top.PolicyDefaultPagingSize });
+                });
+                Assert.Equal(new[] { "Top", "", "25" }, (string[])loaded);
+            }
+            finally
+            {
+                DataTests.Sql("DELETE FROM Tabs WHERE TabID = 'TOPTAB'");
+                DataTests.Sql("UPDATE PortalPolicies SET Value = '' WHERE PolicyID = 'B5930033286843399B2D1682B'");
+            }
+        }
+
+        [Fact]
         public void ModuleSettingsAreReadByModule()
         {
             Hashtable settings = PortalSettings.GetModuleSettings("NEWSMODULE");
@@ -55,10 +76,20 @@ namespace BrineTec.Tests
         [Fact]
         public void ChildTabsAreCountedAndTabsFound()
         {
-            Assert.Equal(1, PortalSettings.CountChildTabs(Portal, "DOCUMENTSTAB"));
+            // more calls than the connection pool holds: each gives its connection back
+            for (int i = 0; i < 110; i++)
+            {
+                Assert.Equal(1, PortalSettings.CountChildTabs(Portal, "DOCUMENTSTAB"));
+                Assert.True(PortalSettings.TabExists(Portal, "ARCHIVETAB"));
+            }
             Assert.Equal(0, PortalSettings.CountChildTabs(Portal, "HOMETAB"));
-            Assert.True(PortalSettings.TabExists(Portal, "ARCHIVETAB"));
-            Assert.Equal(false, DataTests.InOwnDomain(() => AppDomain.CurrentDomain.SetData("result", PortalSettings.TabExists("BRINETECPORTAL", "NOTAB"))));
+            Assert.Equal(new[] { false, true }, DataTests.InOwnDomain(() =>
+            {
+                bool found = false;
+                for (int i = 0; i < 100; i++)
+                    found |= PortalSettings.TabExists("BRINETECPORTAL", "NOTAB");
+                AppDomain.CurrentDomain.SetData("result", new[] { found, PortalSettings.TabExists("BRINETECPORTAL", "ARCHIVETAB") });
+            }));
         }
 
         [Fact]

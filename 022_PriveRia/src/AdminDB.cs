@@ -147,7 +147,7 @@ namespace PriveRia
 			try
 			{
 				SqlConnection myConnection = new SqlConnection(ConfigurationManager.AppSettings["connectionString"]);
-				SqlCommand myCommand = new SqlCommand("CountLocalizedPortalRoles", myConnection);
+				SqlCommand myCommand = new SqlCommand("CountObjectRoles", myConnection);
 				myCommand.CommandType = CommandType.StoredProcedure;
 				SqlParameter parameterObjectID = new SqlParameter("@ObjectID", SqlDbType.NVarChar, 25);
 				parameterObjectID.Value = ObjectID;
@@ -181,7 +181,7 @@ namespace PriveRia
 				SqlParameter parameterPortalID = new SqlParameter("@PortalID", SqlDbType.NVarChar, 25);
 				parameterPortalID.Value = portalId;
 				myCommand.Parameters.Add(parameterPortalID);
-				SqlParameter parameterTabID = new SqlParameter("@TabID", SqlDbType.NVarChar, 2);
+				SqlParameter parameterTabID = new SqlParameter("@TabID", SqlDbType.NVarChar, 25);
 				parameterTabID.Value = TabID;
 				myCommand.Parameters.Add(parameterTabID);
 				
@@ -927,8 +927,9 @@ namespace PriveRia
 			}
 			catch
 			{
-				// Rollback the Object Role add if the module add fails.
+				// Rollback the Object Role add if the module add fails, then report the failure.
 				DeleteObjectRoles(ModuleInstanceID);
+				throw;
 			} 
 		}
 

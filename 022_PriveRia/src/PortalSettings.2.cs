@@ -121,8 +121,9 @@ namespace PriveRia
 		
 		public PortalSettings(int TabIndex, String tabId)
 		{
+			SqlConnection myConnection = null;
 			try {
-				SqlConnection myConnection = new SqlConnection(ConfigurationManager.AppSettings["connectionString"]);
+				myConnection = new SqlConnection(ConfigurationManager.AppSettings["connectionString"]);
             
 				SqlCommand myCommand = new SqlCommand("GetPortalSettings", myConnection);
 				myCommand.CommandType = CommandType.StoredProcedure;
@@ -153,7 +154,7 @@ namespace PriveRia
 					this.ActiveTab.TabOrder				= (int)dr["TabOrder"];
 					this.ActiveTab.BreadCrumbText		= (string)dr["BreadCrumbText"];
 
-					if ((string)dr["ParentTabID"] != null) {
+					if (dr["ParentTabID"] != DBNull.Value) {
 						this.ActiveTab.ParentTabID		= (string)dr["ParentTabID"];
 					} else {
 						this.ActiveTab.ParentTabID		= "";
@@ -227,7 +228,7 @@ namespace PriveRia
 				while (dr.Read()) {
 					switch((string)dr["PolicyID"]) {
 						case "C1D88F6C44244432BAA87F951": //PolicyDisplayInfoLinks
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyDisplayInfoLinks = tempPolicyValue.ToLower() == "true" ? true : false;
 							} else {
@@ -235,7 +236,7 @@ namespace PriveRia
 							}
 							break;
 						case "E91588A5089A466EACF6946C5": // UseSystemIV
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.UseSystemIV = tempPolicyValue.ToLower() == "true" ? true : false;
 							} else {
@@ -243,7 +244,7 @@ namespace PriveRia
 							}
 							break;
 						case "EAB698369B724CDF85C6BF07B": // TrackUserActivity
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.TrackUserActivity = tempPolicyValue.ToLower() == "true" ? true : false;
 							} else {
@@ -251,7 +252,7 @@ namespace PriveRia
 							}
 							break;
 						case "F18E383455AB4425821EFA273": //AuditDefaultPage
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.AuditDefaultPage = tempPolicyValue.ToLower() == "true" ? true : false;
 							} else {
@@ -259,7 +260,7 @@ namespace PriveRia
 							}
 							break;
 						case "EFE0FF0E6D5145759936AF5DB" : //SMTPServer
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.SMTPServer = tempPolicyValue;
 							} else {
@@ -267,7 +268,7 @@ namespace PriveRia
 							}
 							break;
 						case "F7440E4C6FBE481EA49123FF8": //AlertEmailPrimary
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.AlertEmailPrimary = tempPolicyValue;
 							} else {
@@ -275,15 +276,15 @@ namespace PriveRia
 							}
 							break;
 						case "B5930033286843399B2D1682B": //AlertEmailSecondary
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.AlertEmailSecondary = tempPolicyValue;
 							} else {
-								this.AlertEmailPrimary = "";
+								this.AlertEmailSecondary = "";
 							}
 							break;
 						case "A8DD4B8729DD42A5A7AAD6FAF": // EmailAlertSessionStart
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.EmailAlertSessionStart = tempPolicyValue.ToLower() == "true" ? true : false;
 							} else {
@@ -291,7 +292,7 @@ namespace PriveRia
 							}
 							break;
 						case "BC83FB4FC5724BA6BCA5BED52": // EmailAlertSessionEnd
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.EmailAlertSessionEnd = tempPolicyValue.ToLower() == "true" ? true : false;
 							} else {
@@ -299,7 +300,7 @@ namespace PriveRia
 							}
 							break;
 						case "FA580A917A0C46A49822E43A8": // EmailAlertLogon
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.EmailAlertLogon = tempPolicyValue.ToLower() == "true" ? true : false;
 							} else {
@@ -307,7 +308,7 @@ namespace PriveRia
 							}
 							break;
 						case "F2BC7B64860C4B22A8083532B": // EmailAlertFailedLogon
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.EmailAlertFailedLogon = tempPolicyValue.ToLower() == "true" ? true : false;
 							} else {
@@ -315,7 +316,7 @@ namespace PriveRia
 							}
 							break;
 						case "BDE43296B04E4D8585321CF1E": // EmailAlertLogoff
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.EmailAlertLogoff = tempPolicyValue.ToLower() == "true" ? true : false;
 							} else {
@@ -323,7 +324,7 @@ namespace PriveRia
 							}
 							break;
 						case "B53D01DF10114475A3805B538": // EmailAlertModuleAccess
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.EmailAlertModuleAccess = tempPolicyValue.ToLower() == "true" ? true : false;
 							} else {
@@ -331,7 +332,7 @@ namespace PriveRia
 							}
 							break;
 						case "C9F606680C9E4F1F8604ECF70": // EmailAlertModuleLoadFailure
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.EmailAlertModuleLoadFailure = tempPolicyValue.ToLower() == "true" ? true : false;
 							} else {
@@ -339,7 +340,7 @@ namespace PriveRia
 							}
 							break;
 						case "B365A089B1744592977451C4A": // EmailAlertSystemError
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.EmailAlertSystemError = tempPolicyValue.ToLower() == "true" ? true : false;
 							} else {
@@ -347,7 +348,7 @@ namespace PriveRia
 							}
 							break;
 						case "DC328C8DCA8F444EBA9DAD091": // EmailAlertUserDownload
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.EmailAlertUserDownload = tempPolicyValue.ToLower() == "true" ? true : false;
 							} else {
@@ -355,7 +356,7 @@ namespace PriveRia
 							}
 							break;
 						case "E5D593A83E594884827F44D1F": //PolicyLocalizeContent
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyLocalizeContent = tempPolicyValue.ToLower() == "true" ? true : false;
 							} else {
@@ -364,7 +365,7 @@ namespace PriveRia
 							this.LocalizeContent = this.PolicyLocalizeContent;
 							break;
 						case "E2220E89BA1E44E88052E8A5B" : //PolicyCurrentUICulture
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyCurrentUICulture = tempPolicyValue;
 							} else {
@@ -373,7 +374,7 @@ namespace PriveRia
 							this.CurrentUICulture = this.PolicyCurrentUICulture;
 							break;
 						case "B0D9FE780D8849969957CD1EA" : //PolicyPortalHelpURL
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyPortalHelpURL = tempPolicyValue;
 							} else {
@@ -381,7 +382,7 @@ namespace PriveRia
 							}
 							break;
 						case "D22AC14AEA0B46059FB7F733A" : //PolicyPortalName
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyPortalName = tempPolicyValue;
 							} else {
@@ -389,7 +390,7 @@ namespace PriveRia
 							}
 							break;
 						case "DF8FDB743DC24ED998F3CA66A" : //PolicyDefaultPagingSize
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyDefaultPagingSize = tempPolicyValue;
 							} else {
@@ -397,7 +398,7 @@ namespace PriveRia
 							}
 							break;
 						case "D9E6B3EB85574366BE3A4ED28" : //PolicyAllowPortalCloning
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyAllowPortalCloning = tempPolicyValue.ToLower() == "true" ? true : false;
 							} else {
@@ -405,7 +406,7 @@ namespace PriveRia
 							}
 							break;
 						case "ECED689E08284800962DEF884" : //PolicyPortalMode
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyPortalMode = tempPolicyValue;
 							} else {
@@ -413,7 +414,7 @@ namespace PriveRia
 							}
 							break;
 						case "C5ABDF0813B94C9F8E8842CD7": //PolicyPrivacyEnabled
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyPrivacyEnabled = tempPolicyValue.ToLower() == "true" ? true : false;
 							} else {
@@ -421,7 +422,7 @@ namespace PriveRia
 							}
 							break;
 						case "C6C0931F795F4F2DBBFAB8FC8" : //PolicyPrivacyCompactPolicy
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyPrivacyCompactPolicy = tempPolicyValue;
 							} else {
@@ -429,7 +430,7 @@ namespace PriveRia
 							}
 							break;
 						case "AF57442C7DF1462CAEFE26EA7": //PolicyPrivacyCreateP3PHeaders
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyPrivacyCreateP3PHeaders = tempPolicyValue.ToLower() == "true" ? true : false;
 							} else {
@@ -437,7 +438,7 @@ namespace PriveRia
 							}
 							break;
 						case "FC5C6B6F85E143EFA5C50264E" : //PolicyPrivacyXMLFileURL
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyPrivacyXMLFileURL = tempPolicyValue;
 							} else {
@@ -445,7 +446,7 @@ namespace PriveRia
 							}
 							break;
 						case "CD2FA0E063AB4AACBFD650D62": //PolicyPrivacyHTMLFileURL
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyPrivacyHTMLFileURL = tempPolicyValue;
 							} else {
@@ -453,7 +454,7 @@ namespace PriveRia
 							}
 							break;
 						case "CC40E6D56138428E80CFA037D" : //PolicyPrivacyXMLCodesFileURL
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyPrivacyXMLCodesFileURL = tempPolicyValue;
 							} else {
@@ -461,7 +462,7 @@ namespace PriveRia
 							}
 							break;
 						case "A0B48EEC9F91434A96E5EC352" : //PolicyPrimaryAuthenticator
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyPrimaryAuthenticator = tempPolicyValue;
 							} else {
@@ -469,7 +470,7 @@ namespace PriveRia
 							}
 							break;
 						case "D57BF2D322B0477583A01D719" : //PolicyPrimaryAuthMechanism
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyPrimaryAuthMechanism = tempPolicyValue;
 							} else {
@@ -477,7 +478,7 @@ namespace PriveRia
 							}
 							break;
 						case "CB4D34DED2CF44E3B0CDBE3F1" : //PolicyMaxAllowedLoginAttempts
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyMaxAllowedLoginAttempts = tempPolicyValue;
 							} else {
@@ -485,7 +486,7 @@ namespace PriveRia
 							}
 							break;
 						case "BD31AEB2BA404AB7A09F0AC01": //PolicyUseSplashImage
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyUseSplashImage = tempPolicyValue.ToLower() == "true" ? true : false;
 							} else {
@@ -493,7 +494,7 @@ namespace PriveRia
 							}
 							break;
 						case "B2B087E02E4943ADBACA97B1F" : //PolicySplashImageURL
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicySplashImageURL = tempPolicyValue;
 							} else {
@@ -501,7 +502,7 @@ namespace PriveRia
 							}
 							break;
 						case "EC141895EB4E4826B7ADDEFD9" : //PolicySplashPageURL
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicySplashPageURL = tempPolicyValue;
 							} else {
@@ -509,7 +510,7 @@ namespace PriveRia
 							}
 							break;
 						case "B16DD85E4A954B23977E38D4C": //PolicyUseFooterImage
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyUseFooterImage = tempPolicyValue.ToLower() == "true" ? true : false;
 							} else {
@@ -517,7 +518,7 @@ namespace PriveRia
 							}
 							break;
 						case "F2CE2F7099B84DBD99ADBDC79": //PolicyDisplayPortalSplash
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyDisplayPortalSplash = tempPolicyValue.ToLower() == "true" ? true : false;
 							} else {
@@ -525,7 +526,7 @@ namespace PriveRia
 							}
 							break;
 						case "DD11711488FD4918961C3A8AB": //PolicyFooterVisible
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyFooterVisible = tempPolicyValue.ToLower() == "true" ? true : false;
 							} else {
@@ -533,7 +534,7 @@ namespace PriveRia
 							}
 							break;
 						case "F4E3C5C80B004987BCD78D5B3" : //PolicyFooterImageURL
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyFooterImageURL = tempPolicyValue;
 							} else {
@@ -541,7 +542,7 @@ namespace PriveRia
 							}
 							break;
 						case "E454B1D6EA78407A843776C99" : //PolicyFooterPageURL
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyFooterPageURL = tempPolicyValue;
 							} else {
@@ -549,7 +550,7 @@ namespace PriveRia
 							}
 							break;
 						case "DE62C899EF994BB188D0AD237": //PolicyCurrentPortalSkin
-							tempPolicyValue = (string)dr["Value"];
+							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
 								this.PolicyCurrentPortalSkin = tempPolicyValue;
 							} else {
@@ -564,10 +565,14 @@ namespace PriveRia
 				// close the connection
 				myConnection.Close();
 			} catch (SqlException) {
-				return;
+				throw;
 			} catch (Exception SQLe) {
 				if (SQLe.GetType().ToString() != "System.Data.SqlClient.SqlException") {
 					ExceptionManager.Publish(SQLe);
+				}
+			} finally {
+				if (myConnection != null) {
+					myConnection.Close();
 				}
 			}
 		}
@@ -600,7 +605,7 @@ namespace PriveRia
 				tab.BranchID						= (string)dr["BranchID"];
 				tab.TabName							= (string)dr["TabName"];
 				tab.TabOrder						= (int)dr["TabOrder"];
-				tab.ParentTabID						= ((string)dr["ParentTabID"]).Trim();
+				tab.ParentTabID						= (dr["ParentTabID"].ToString().Trim());
 				tab.IsSystemDefault					= (bool)dr["IsSystemDefault"];
 				tab.Enabled							= (bool)dr["Enabled"];
 				tab.BreadCrumbText					= (string)dr["BreadCrumbText"];
@@ -738,7 +743,9 @@ namespace PriveRia
 				if (dr != null) {
 					dr.Read();
 					if (dr["RecordCount"] != null) {
-						return int.Parse(dr["RecordCount"].ToString());
+						int recordCount = int.Parse(dr["RecordCount"].ToString());
+						dr.Close();
+						return recordCount;
 					}
 				}
 				
@@ -778,8 +785,8 @@ namespace PriveRia
 				SqlDataReader dr = myCommand.ExecuteReader(CommandBehavior.CloseConnection);
 
 				if (dr != null) {
-					dr.Read();
-					if (dr["TabID"] != null) {
+					if (dr.Read() && dr["TabID"] != null) {
+						dr.Close();
 						return true;
 					}
 				}

@@ -2,9 +2,9 @@
  * Records one web activity event per construction. The constructor reads the current request's
  * user, address, browser, referrer and URL, and generates the event identifiers. It also fetches
  * the event type's display details through the GetIPDREventType stored procedure. WriteToLog then
- * sends those values to the UpdateActivityLog stored procedure. Every field is static, so all
- * instances and threads share one set of values; the properties return, and WriteToLog sends,
- * whatever the latest constructor call or setter wrote. Callers construct first and then call
+ * sends those values to the UpdateActivityLog stored procedure. Each instance keeps its own
+ * values, so concurrent requests do not see each other's; the properties return, and WriteToLog
+ * sends, what this instance's constructor or setters wrote. Callers construct first and then call
  * WriteToLog. Any failure is swallowed: it leaves Initialized false, and WriteToLog then does
  * nothing.
  */
@@ -27,42 +27,40 @@ namespace PriveRia
 	public class WebActivityEvent
 	{
 		// Private methods and properties...
-		private static string _IPDREventID = "";
-		private static string _IPDREventTypeID = "";
+		private string _IPDREventID = "";
+		private string _IPDREventTypeID = "";
 		/// <summary>
-		/// The culture is "en" until the first construction replaces it with the caller's value. If
-		/// that value is null or blank, GetEventTypeDetails looks up "en" instead.
+		/// The culture is "en" until the constructor replaces it with the caller's value. If that
+		/// value is null or blank, GetEventTypeDetails looks up "en" instead.
 		/// </summary>
-		private static string _InvariantCulture = "en";
-		private static string _ResourceName =		"";
-		private static string _DisplayName = 		"";
-		private static string _XMLTemplateUrl = 		"";
-		private static string _IPDRServiceID = 		"";
+		private string _InvariantCulture = "en";
+		private string _ResourceName =		"";
+		private string _DisplayName = 		"";
+		private string _XMLTemplateUrl = 		"";
+		private string _IPDRServiceID = 		"";
 		/// <summary>
-		/// A static initializer runs once per application domain, so this holds the type's
-		/// first-use time until a constructor overwrites it.
+		/// Holds the instance's creation time until the constructor overwrites it.
 		/// </summary>
-		private static DateTime _IPDREventDateTime = DateTime.Now;
-		private static bool _IsSystemDefault = false;
-		private static string _AttributeHash = "";
+		private DateTime _IPDREventDateTime = DateTime.Now;
+		private bool _IsSystemDefault = false;
+		private string _AttributeHash = "";
 	
 		/// <summary>
-		/// These request-scoped values live in static fields, so each construction replaces them
-		/// for every instance, including instances built for other requests.
+		/// These request-scoped values belong to the instance built for that request.
 		/// </summary>
-		private static HttpContext	 		_context;
-		private static string				_HumanityUserID;
-		private static string				_UserName;
-		private static string 				_UserHostAddress;
-		private static string  				_Organization;
-		private static string 				_UserAgent;
-		private static string 				_RequestReferrer;
-		private static string 				_RequestURL;
-		private static HttpBrowserCapabilities 		_browser;
-		private static DateTime				_LastUpdated;
+		[NonSerialized] private HttpContext	 		_context;
+		private string				_HumanityUserID;
+		private string				_UserName;
+		private string 				_UserHostAddress;
+		private string  				_Organization;
+		private string 				_UserAgent;
+		private string 				_RequestReferrer;
+		private string 				_RequestURL;
+		[NonSerialized] private HttpBrowserCapabilities 		_browser;
+		private DateTime				_LastUpdated;
 		
 		// set to true only if constructor is successful
-		private static bool Initialized = false;
+		private bool Initialized = false;
 
 		/// <summary>
 		/// WebActivityEvent
@@ -101,12 +99,11 @@ namespace PriveRia
                     _UserName = "Anonymous";
                 }
 
-                // A fresh event ID is generated on each construction and replaces the one that any
-                // earlier instance reported.
+                // A fresh event ID is generated on each construction.
                 _IPDREventID = GUIDSupport.GenerateGUID25();
 				// The type ID is stored before the lookup below. When it is null or empty, the
 				// lookup is skipped, and DisplayName, XMLTemplateUrl, LastUpdated and
-				// IsSystemDefault keep whatever an earlier instance left in the shared fields.
+				// IsSystemDefault keep their initial values.
 				_IPDREventTypeID = IPDREventTypeID;
 				_InvariantCulture = InvariantCulture;
                 
@@ -188,8 +185,7 @@ namespace PriveRia
 			}
 			catch
 			{
-				// Initialized is static, so a failed construction also disables WriteToLog for
-				// instances that were built successfully earlier.
+				// A failed construction disables WriteToLog for this instance.
 				Initialized = false;
 			}
 		
@@ -250,9 +246,9 @@ namespace PriveRia
 				System.Data.SqlClient.SqlDataReader dr = GetIPDREventType(IPDREventTypeID, InvariantCulture);
 				if (dr != null)
 				{
-					// Only the first row is read, and with no rows the shared details stay
-					// unchanged. Each column is copied only when it is not DBNull, so a null
-					// column also keeps the earlier value.
+					// Only the first row is read, and with no rows the details stay unchanged.
+					// Each column is copied only when it is not DBNull, so a null column also
+					// keeps the earlier value.
 					if (dr.Read())
 					{
 						if (dr["DisplayName"] != System.DBNull.Value) { _DisplayName = (string) dr["DisplayName"];}
@@ -323,8 +319,8 @@ namespace PriveRia
 		{
 			try
 			{
-				// Runs only if the last construction succeeded. The values sent are the shared
-				// static fields, so they reflect the latest construction and any setter calls made
+				// Runs only if the construction succeeded. The values sent are this instance's
+				// fields, so they reflect its construction and any setter calls made
 				// since.
 				if (Initialized)
 				{
@@ -444,8 +440,8 @@ namespace PriveRia
 		public string Organization
 		{
 			get { return _Organization; }
-			// The setter changes the shared value for every instance, and WriteToLog sends that
-			// value instead of "INTERNAL".
+			// The setter changes this instance's value, and WriteToLog sends that value instead
+			// of "INTERNAL".
 			set { _Organization = value; }
 		}
 	

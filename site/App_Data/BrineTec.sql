@@ -173,7 +173,7 @@ CREATE TABLE [Tabs] (
     [BranchID] NVARCHAR(25) NOT NULL,
     [TabName] NVARCHAR(128) NOT NULL,
     [TabOrder] INT NOT NULL,
-    [ParentTabID] NVARCHAR(25) NOT NULL,
+    [ParentTabID] NVARCHAR(25) NULL,
     [IsSystemDefault] BIT NOT NULL,
     [Enabled] BIT NOT NULL,
     [BreadCrumbText] NVARCHAR(255) NOT NULL,
