@@ -153,14 +153,17 @@ namespace BrineTec.Tests
         }
 
         [Fact]
-        public void WrongPassPhraseDoesNotGiveThePlainTextBack()
+        public void WrongPassPhraseOrMalformedTextDoesNotComeBackAsPlainText()
         {
             object result = DataTests.InOwnDomain(() =>
             {
                 string secret = new CryptoSupport("the right phrase").EncryptString("The plain text");
-                AppDomain.CurrentDomain.SetData("result", new CryptoSupport("a wrong phrase").DecryptString(secret));
+                AppDomain.CurrentDomain.SetData("result", new[] {
+                    new CryptoSupport("a wrong phrase").DecryptString(secret), new CryptoSupport("the right phrase").DecryptString("not base64!") });
             });
-            Assert.NotEqual("The plain text", result);
+            string[] values = (string[])result;
+            Assert.NotEqual("The plain text", values[0]);
+            Assert.NotEqual("not base64!", values[1]);
         }
 
         [Fact]

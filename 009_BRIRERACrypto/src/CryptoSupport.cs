@@ -119,7 +119,7 @@ namespace BRIRERA.Crypto
 
                 private string _DecryptString(string EncryptedString, bool Base64)
                 {
-                        string sDecrypted = EncryptedString;
+                        string sDecrypted = null;
                         StringBuilder sb = new StringBuilder();
                         try
                         {
