@@ -75,20 +75,22 @@ namespace BrineTec.Tests
         public void PagesCountOnlyTheDocumentsTheVisitorIsShown()
         {
             int shown = Convert.ToInt32(DataTests.Sql("SELECT COUNT(*) FROM Documents WHERE AllowFriendsREAD = 1"));
-            List<DocumentDetails> added = new List<DocumentDetails> { DataTests.NewDocument("Paged hidden", "paged", false) };
+            string tag = "Paged " + Guid.NewGuid().ToString("N").Substring(0, 6) + " ";
+            List<DocumentDetails> added = new List<DocumentDetails> { DataTests.NewDocument(tag + "hidden", "paged", false) };
             for (int i = 0; i < 10; i++)
-                added.Add(DataTests.NewDocument("Paged " + i, "paged", true));
+                added.Add(DataTests.NewDocument(tag + i, "paged", true));
 
             // an anonymous visitor sees ten rows a page; the ten new ones fill the end of one page and the start of the next
             WebSession visitor = new WebSession();
             visitor.Get("/Friends/GetBrineTec-FREE.aspx");
             List<string> names = new List<string>();
-            foreach (int page in new[] { shown / 10 + 1, shown / 10 + 2 })
+            for (int page = 1; page <= shown / 10 + 2; page++)
             {
-                visitor.PostBack("", new Dictionary<string, string> { { "__EVENTTARGET", "ctl00$Main$ObjectGrid" }, { "__EVENTARGUMENT", "Page$" + page } });
-                names.AddRange(Names(visitor.Html).Where(n => n.StartsWith("Paged ")));
+                if (page > 1)
+                    visitor.PostBack("", new Dictionary<string, string> { { "__EVENTTARGET", "ctl00$Main$ObjectGrid" }, { "__EVENTARGUMENT", "Page$" + page } });
+                names.AddRange(Names(visitor.Html).Where(n => n.StartsWith(tag)));
             }
-            Assert.Equal(Enumerable.Range(0, 10).Select(i => "Paged " + i), names);
+            Assert.Equal(Enumerable.Range(0, 10).Select(i => tag + i), names);
             added.ForEach(d => DocumentDetails.Delete(d.DocumentID));
         }
 
