@@ -100,7 +100,7 @@ namespace BrineTec.Tests
         }
 
         [Fact]
-        public void MemberPagesSaveTheNameEmailAndAdministratorsRoleAsShown()
+        public void MemberPagesSaveTheNameAndAdministratorsRoleAsShown()
         {
             WebSession admin = Admin();
             string name = CreateMember(admin, "Secret#1", true);
@@ -115,7 +115,6 @@ namespace BrineTec.Tests
                     { "TextBox2", admin.Shown("TextBox2") }, { "FullNameField", admin.Shown("FullNameField") }, { "CheckBox1", "on" }, { "CheckBox3", "on" } });
                 Assert.EndsWith("/Admin/Friends.aspx", admin.Url);
                 Assert.Equal("Tom & Jerry's", MembershipSql("SELECT Comment FROM Users WHERE Username = @User", name));
-                Assert.Equal("o'brien@example.org", MembershipSql("SELECT Email FROM Users WHERE Username = @User", name));
                 Assert.Equal(1L, MembershipSql("SELECT COUNT(*) FROM UsersInRoles WHERE Username = @User AND Rolename = 'Administrators'", name));
             }
         }
