@@ -44,7 +44,7 @@ namespace BrineTec.Tests
         /// <summary>Runs one statement on the membership database with the user name as @User.</summary>
         internal static object MembershipSql(string text, string user)
         {
-            using (SqliteConnection connection = new SqliteConnection("Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../site/App_Data/aspnetdb.sqlite") + ";version=3"))
+            using (SqliteConnection connection = new SqliteConnection("Data Source=" + Path.Combine(FriendsTests.AppData, "aspnetdb.sqlite") + ";version=3"))
             {
                 connection.Open();
                 SqliteCommand command = connection.CreateCommand();

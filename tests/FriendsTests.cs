@@ -11,7 +11,7 @@ namespace BrineTec.Tests
     /// <summary>The members' area through the running site.</summary>
     public class FriendsTests
     {
-        private static readonly string AppData = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../site/App_Data");
+        internal static readonly string AppData = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../site/App_Data");
 
         private static int Rows(string html)
         {
