@@ -4,7 +4,6 @@ using System.Web.Security;
 using System.Web.SessionState;
 using System.Web.Profile;
 using System.Web.Routing;
-using System.Web.Security;
 
 namespace ASP
 {
