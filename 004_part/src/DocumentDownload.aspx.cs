@@ -236,14 +236,14 @@ public partial class DocumentDownload : System.Web.UI.Page
 
             sbTable.Append("<table style='font-size:8pt; font-family:Verdana;'>");
 
-            string L1 = "<a href='http://ws.arin.net/cgi-bin/whois.pl?queryinput=" + _rip + "'>ARIN Whois</a>";
-            string L3 = "<a href='http://ripe.net/perl/whois?form_type=simple&full_query_string=&searchtext=" + _rip + "'>RIPE Whois</a>";
-            string L2 = "<a href='http://www.apnic.net/apnic-bin/whois.pl?searchtext=" + _rip + "'>APNIC Whois</a>";
-            string L4 = "<a href='http://www.lacnic.net/cgi-bin/lacnic/whois?lg=EN&qr=" + _rip + "'>LACNIC Whois</a>";
-            string L5 = "<a href='http://www.zoneedit.com/lookup.html?ipaddress=" + _rip + "&server=&reverse=Look+it+up'>NSLookup</a>";
+            string arinLookup = "<a href='http://ws.arin.net/cgi-bin/whois.pl?queryinput=" + _rip + "'>ARIN Whois</a>";
+            string ripeLookup = "<a href='http://ripe.net/perl/whois?form_type=simple&full_query_string=&searchtext=" + _rip + "'>RIPE Whois</a>";
+            string apnicLookup = "<a href='http://www.apnic.net/apnic-bin/whois.pl?searchtext=" + _rip + "'>APNIC Whois</a>";
+            string lacnicLookup = "<a href='http://www.lacnic.net/cgi-bin/lacnic/whois?lg=EN&qr=" + _rip + "'>LACNIC Whois</a>";
+            string nsLookup = "<a href='http://www.zoneedit.com/lookup.html?ipaddress=" + _rip + "&server=&reverse=Look+it+up'>NSLookup</a>";
 
             sbTable.Append("<tr><td><b>UserHostAddress:</b></td>");
-            sbTable.Append("<td>" + _rip + "&nbsp;" + L1 + "&nbsp;" + L3 + "&nbsp;" + L2 + "&nbsp;" + L4 + "&nbsp;" + L5 + "</td></tr><p></p>");
+            sbTable.Append("<td>" + _rip + "&nbsp;" + arinLookup + "&nbsp;" + ripeLookup + "&nbsp;" + apnicLookup + "&nbsp;" + lacnicLookup + "&nbsp;" + nsLookup + "</td></tr><p></p>");
 
 
 
