@@ -5,7 +5,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 
-using BRIRERA.Utilities;
 
 public partial class Admin_Albums_aspx : System.Web.UI.Page
 {
