@@ -53,9 +53,7 @@ public partial class Friends_GetBrineTecFREE : System.Web.UI.Page {
             ObjectGrid.PageSize = DefaultPagingSize;
             ObjectGrid.DataSourceID = "DocumentsDataSource";
             ObjectGrid.DataBind();
-        } catch (Exception ex) {
-            string ap;
-            ap = ex.Message;
+        } catch (Exception) {
         }
     }
 
