@@ -13,12 +13,7 @@ namespace Humanity.Utilities
         }
         private static string _GenerateGUID()
         {
-            string functionReturnValue;
-            System.Guid NewGUID = new System.Guid();
-            NewGUID = System.Guid.NewGuid();
-            functionReturnValue = NewGUID.ToString().Replace("-", "").ToUpper();
-
-            return functionReturnValue;
+            return System.Guid.NewGuid().ToString().Replace("-", "").ToUpper();
         }
         /// <summary>
         /// This is the full length GUID value (return value will include -'s and be 36 chars long)
@@ -29,13 +24,7 @@ namespace Humanity.Utilities
         }
         private static string _GenerateFULLGUID()
         {
-            string functionReturnValue;
-            System.Guid NewGUID = new System.Guid();
-            NewGUID = System.Guid.NewGuid();
-
-            functionReturnValue = NewGUID.ToString().ToUpper();
-
-            return functionReturnValue;
+            return System.Guid.NewGuid().ToString().ToUpper();
         }
 
         /// <summary>
@@ -47,12 +36,7 @@ namespace Humanity.Utilities
         }
         private static string _GenerateGUID25()
         {
-            System.Guid NewGUID = new System.Guid();
-            string GUIDConvert;
-            char[] GUIDArray = new char[26];
-
-            NewGUID = System.Guid.NewGuid();
-            GUIDConvert = NewGUID.ToString().Replace("-", "").ToUpper();
+            string GUIDConvert = System.Guid.NewGuid().ToString().Replace("-", "").ToUpper();
             return GUIDConvert.Substring(0, 25);
         }
         /// <summary>
@@ -64,12 +48,7 @@ namespace Humanity.Utilities
         }
         private static string _GenerateGUID10()
         {
-            System.Guid NewGUID = new System.Guid();
-            string GUIDConvert;
-            char[] GUIDArray = new char[11];
-
-            NewGUID = System.Guid.NewGuid();
-            GUIDConvert = NewGUID.ToString().Replace("-", "").ToUpper();
+            string GUIDConvert = System.Guid.NewGuid().ToString().Replace("-", "").ToUpper();
             return GUIDConvert.Substring(0, 10);
         }
     }
