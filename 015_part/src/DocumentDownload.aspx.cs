@@ -144,7 +144,7 @@ public class DocumentDownload : System.Web.UI.Page
         string username = "";
         string usercomment = "";
 
-        MembershipUser currentUser = (MembershipUser)Membership.GetUser();
+        MembershipUser currentUser = Membership.GetUser();
 
         if (currentUser != null)
         {
@@ -223,7 +223,7 @@ public class DocumentDownload : System.Web.UI.Page
     private string BuildARINSection()
     {
 
-        System.Text.StringBuilder arinString = new System.Text.StringBuilder();
+        System.Text.StringBuilder sbTable = new System.Text.StringBuilder();
         string hostaddress = Server.HtmlEncode(Request.UserHostAddress);
         string hostname = Server.HtmlEncode(Request.UserHostName);
         string useragent = Server.HtmlEncode(Request.UserAgent);
@@ -235,7 +235,7 @@ public class DocumentDownload : System.Web.UI.Page
         try
         {
 
-            arinString.Append("<table style='font-size:8pt; font-family:Verdana;'>");
+            sbTable.Append("<table style='font-size:8pt; font-family:Verdana;'>");
 
             string arinLookup = "<a href='http://ws.arin.net/cgi-bin/whois.pl?queryinput=" + hostaddress + "'>ARIN Whois</a>";
             string ripeLookup = "<a href='http://ripe.net/perl/whois?form_type=simple&full_query_string=&searchtext=" + hostaddress + "'>RIPE Whois</a>";
@@ -243,12 +243,12 @@ public class DocumentDownload : System.Web.UI.Page
             string lacnicLookup = "<a href='http://www.lacnic.net/cgi-bin/lacnic/whois?lg=EN&qr=" + hostaddress + "'>LACNIC Whois</a>";
             string nsLookup = "<a href='http://www.zoneedit.com/lookup.html?ipaddress=" + hostaddress + "&server=&reverse=Look+it+up'>NSLookup</a>";
 
-            arinString.Append("<tr><td><b>UserHostAddress:</b></td><td>" + hostaddress);
-            arinString.Append("&nbsp;" + arinLookup + "&nbsp;" + ripeLookup + "&nbsp;" + apnicLookup + "&nbsp;" + lacnicLookup + "&nbsp;" + nsLookup + "</td></tr><p></p>");
-            arinString.Append("<tr><td><b>UserHostName:</b></td><td>" + hostname + "</td></tr><p></p>");
-            arinString.Append("<tr><td><b>UserAgent:</b></td><td>" + useragent + "</td></tr><p></p>");
-            arinString.Append("<tr><td><b>Browser:</b></td><td>" + browser + "</td></tr><p></p>");
-            arinString.Append("<tr height=1 bgcolor=#CCCCCC><td></td><td></td></tr><p></p>");
+            sbTable.Append("<tr><td><b>UserHostAddress:</b></td><td>" + hostaddress);
+            sbTable.Append("&nbsp;" + arinLookup + "&nbsp;" + ripeLookup + "&nbsp;" + apnicLookup + "&nbsp;" + lacnicLookup + "&nbsp;" + nsLookup + "</td></tr><p></p>");
+            sbTable.Append("<tr><td><b>UserHostName:</b></td><td>" + hostname + "</td></tr><p></p>");
+            sbTable.Append("<tr><td><b>UserAgent:</b></td><td>" + useragent + "</td></tr><p></p>");
+            sbTable.Append("<tr><td><b>Browser:</b></td><td>" + browser + "</td></tr><p></p>");
+            sbTable.Append("<tr height=1 bgcolor=#CCCCCC><td></td><td></td></tr><p></p>");
 
 
             if (referrer != null)
@@ -256,27 +256,27 @@ public class DocumentDownload : System.Web.UI.Page
                 if (referrer.ToLower() == "unknown")
                 {
                     referrer = "Unknown or Internal Portal Request";
-                    arinString.Append("<tr><td><b>Referrer:</b></td><td>" + referrer + "</td></tr><p></p>");
+                    sbTable.Append("<tr><td><b>Referrer:</b></td><td>" + referrer + "</td></tr><p></p>");
                 }
                 else
                 {
-                    arinString.Append("<tr><td><b>Referrer:</b></td><td><a href='" + referrer + "'>" + referrer + "</a></td></tr><p></p>");
+                    sbTable.Append("<tr><td><b>Referrer:</b></td><td><a href='" + referrer + "'>" + referrer + "</a></td></tr><p></p>");
                 }
             }
             else
             {
-                arinString.Append("<tr><td><b>Referrer:</b></td><td></td></tr><p></p>");
+                sbTable.Append("<tr><td><b>Referrer:</b></td><td></td></tr><p></p>");
             }
 
 
 
-            arinString.Append("<tr height=1 bgcolor=#CCCCCC><td></td><td></td></tr><p></p>");
+            sbTable.Append("<tr height=1 bgcolor=#CCCCCC><td></td><td></td></tr><p></p>");
 
-            arinString.Append("<tr height=1 bgcolor=#CCCCCC><td></td><td></td></tr><p></p>");
+            sbTable.Append("<tr height=1 bgcolor=#CCCCCC><td></td><td></td></tr><p></p>");
 
-            arinString.Append("</table>");
+            sbTable.Append("</table>");
 
-            outputStr = arinString.ToString();
+            outputStr = sbTable.ToString();
         }
         catch
         {

@@ -212,7 +212,7 @@ public class Friends_GetBrineTecFREE : System.Web.UI.Page
     protected string GetDocumentAuthor(string authoruserid)
     {
 
-        MembershipUser author = (MembershipUser)Membership.GetUser(authoruserid);
+        MembershipUser author = Membership.GetUser(authoruserid);
 
         if (author != null)
         {
