@@ -37,9 +37,9 @@ public partial class User_Controls_HTMLContent : System.Web.UI.UserControl
 
     private void DisplayHTML(string contentURL, string framewidth, string frameheight)
     {
-        System.Web.UI.Control mycontrol = this.Parent;
-        string mystring = mycontrol.GetType().ToString();
-        string sURLStorage = "";
+        System.Web.UI.Control viewContainer = this.Parent;
+        string viewType = viewContainer.GetType().ToString();
+        string sFrameHTML = "";
         string sFilePath = "";
         string sHeight = frameheight;
         string sWidth = framewidth;
@@ -56,9 +56,9 @@ public partial class User_Controls_HTMLContent : System.Web.UI.UserControl
                     sFilePath = this.Request.ApplicationPath.TrimEnd('/') + "/" + contentURL;
             }
 
-            sURLStorage = "<IFRAME Name=ContentTarget src=\"" + sFilePath + "\" Height=" + sHeight + "px Width=" + sWidth + "px ALIGN=middle MARGINWIDTH=0 border=0 frameborder=0 allowTransparency=\"true\" STYLE=\"background-color:transparent\" background-color=\"transparent\"></IFRAME>";
+            sFrameHTML = "<IFRAME Name=ContentTarget src=\"" + sFilePath + "\" Height=" + sHeight + "px Width=" + sWidth + "px ALIGN=middle MARGINWIDTH=0 border=0 frameborder=0 allowTransparency=\"true\" STYLE=\"background-color:transparent\" background-color=\"transparent\"></IFRAME>";
             ApplicationPlaceHolder.Controls.Clear();
-            ApplicationPlaceHolder.Controls.Add(new LiteralControl(sURLStorage));
+            ApplicationPlaceHolder.Controls.Add(new LiteralControl(sFrameHTML));
             ApplicationPlaceHolder.Width = "100%";
 
         }
