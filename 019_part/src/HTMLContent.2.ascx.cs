@@ -37,7 +37,7 @@ public partial class User_Controls_HTMLContent : System.Web.UI.UserControl
 
     private void DisplayHTML(String contentURL)
     {
-        String MyString = "";
+        String iframeHTML = "";
         String iframeTarget = "";
         String iframeHeight = "500";
         String iframeWidth = "680";
@@ -60,13 +60,13 @@ public partial class User_Controls_HTMLContent : System.Web.UI.UserControl
             }
 
             // add html iframe control to place holder control on page
-            MyString =
+            iframeHTML =
                 "<IFRAME Name=ContentTarget src=\"" + iframeTarget + "\" Height="
                + iframeHeight + "px Width=" + iframeWidth +
                 "px ALIGN=middle MARGINWIDTH=0 border=0 frameborder=0 allowTransparency=\"true\" STYLE=\"background-color:transparent\" background-color=\"transparent\"></IFRAME>";
 
             ApplicationPlaceHolder.Controls.Clear();
-            ApplicationPlaceHolder.Controls.Add(new System.Web.UI.LiteralControl(MyString));
+            ApplicationPlaceHolder.Controls.Add(new System.Web.UI.LiteralControl(iframeHTML));
             ApplicationPlaceHolder.Width = "100%";
 
         }
