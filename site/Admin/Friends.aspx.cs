@@ -225,17 +225,17 @@ public partial class Friends_aspx : System.Web.UI.Page
         try
         {
             //Assign this user to the friends role
-            MembershipUser existingexsuser = Membership.GetUser(username);
-            if (existingexsuser != null)
+            MembershipUser existinguser = Membership.GetUser(username);
+            if (existinguser != null)
             {
-            	if(!Roles.IsUserInRole(existingexsuser.UserName, "Friends"))
+            	if(!Roles.IsUserInRole(existinguser.UserName, "Friends"))
                 {
-                    Roles.AddUserToRole(existingexsuser.UserName, "Friends");
+                    Roles.AddUserToRole(existinguser.UserName, "Friends");
                 }
 
-                if (!Roles.IsUserInRole(existingexsuser.UserName, "BrineTecFriends"))
+                if (!Roles.IsUserInRole(existinguser.UserName, "BrineTecFriends"))
                 {
-                    Roles.AddUserToRole(existingexsuser.UserName, "BrineTecFriends");
+                    Roles.AddUserToRole(existinguser.UserName, "BrineTecFriends");
                 }
             }
         }
