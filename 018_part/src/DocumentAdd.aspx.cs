@@ -69,9 +69,9 @@ public partial class DocumentAdd : System.Web.UI.Page
             Status.Text = "";
             
             // Instantiate a crypto class for use later on...
-            CryptoSupport myDecryption;
+            CryptoSupport myEncryption;
 
-            myDecryption = new CryptoSupport(true);
+            myEncryption = new CryptoSupport(true);
 
 
             // Local variables...
@@ -79,10 +79,10 @@ public partial class DocumentAdd : System.Web.UI.Page
 
 
             // Return the NEW document back to the call stack.
-            DocumentDetails user;
+            DocumentDetails myDocument;
 
             // Create record instance based on business object.
-            user = new DocumentDetails();
+            myDocument = new DocumentDetails();
 
 
             // Temporary stream used to hold file stream right after the file input switches to the input stream property.            
@@ -106,7 +106,7 @@ public partial class DocumentAdd : System.Web.UI.Page
                 System.IO.MemoryStream MyDocumentMemoryStream = new System.IO.MemoryStream(ContentStream);
 
                 //  Pass the unencrypted memory stream into the encryption process and get the encrypted results back.
-                System.IO.MemoryStream MyEncryptedDocumentMemoryStream = myDecryption.EncryptStream(MyDocumentMemoryStream);
+                System.IO.MemoryStream MyEncryptedDocumentMemoryStream = myEncryption.EncryptStream(MyDocumentMemoryStream);
 
                 // Copy the encrypted bytes into our local memory byte array and free our memory streams up (garbage collected anyway).
                 MyDocumentContentStream = MyEncryptedDocumentMemoryStream.ToArray();
@@ -124,32 +124,32 @@ public partial class DocumentAdd : System.Web.UI.Page
 
 
 
-            if (user != null)
+            if (myDocument != null)
             {
                 // Determine a name without the extension for uploaded files.
                 myFileName = DocumentManager.ExtractFileNameWithoutExtension(BlobFile.PostedFile.FileName);
 
 
-                user.FileName = DocumentManager.ExtractFileName(BlobFile.PostedFile.FileName);
+                myDocument.FileName = DocumentManager.ExtractFileName(BlobFile.PostedFile.FileName);
 
                 // Try to update the display name for this instance...
-                user.DisplayName = ((DisplayNameField.Text.Trim() != "")) ? DisplayNameField.Text : myFileName;
+                myDocument.DisplayName = ((DisplayNameField.Text.Trim() != "")) ? DisplayNameField.Text : myFileName;
 
                 // Always update the web form display name with the sql injection string back to the web form...
-                DisplayNameField.Text = user.DisplayName;
+                DisplayNameField.Text = myDocument.DisplayName;
 
                 // Access all text through InputFiltering to prevent sql injection attacks, use defaults where appropriate...
-                user.Description = ((DescriptionField.Text.Trim() != "")) ? DescriptionField.Text : ("Description of: " + myFileName + " goes here");
+                myDocument.Description = ((DescriptionField.Text.Trim() != "")) ? DescriptionField.Text : ("Description of: " + myFileName + " goes here");
 
                 // Always update the web form description text with the sql injection string back to the web form...
-                DescriptionField.Text = InputFiltering.AntiSQLInjectionText(user.Description);
+                DescriptionField.Text = InputFiltering.AntiSQLInjectionText(myDocument.Description);
 
-                user.AuthorUserID = (Membership.GetUser()).UserName;
-                user.ContentType = BlobFile.PostedFile.ContentType;
-                user.ContentSize = BlobFile.PostedFile.ContentLength;
+                myDocument.AuthorUserID = (Membership.GetUser()).UserName;
+                myDocument.ContentType = BlobFile.PostedFile.ContentType;
+                myDocument.ContentSize = BlobFile.PostedFile.ContentLength;
 
                 // Set the encryption flag follower for the users eyes only...
-                user.Encrypted = chkEncrypted.Checked;
+                myDocument.Encrypted = chkEncrypted.Checked;
 
                 //****************************************************
                 // Important!
@@ -159,18 +159,18 @@ public partial class DocumentAdd : System.Web.UI.Page
                 // decrypt the content when asked).
 
                 // Content!
-                if (user.Encrypted)
+                if (myDocument.Encrypted)
                 {
-                    user.Content = MyDocumentContentStream;
+                    myDocument.Content = MyDocumentContentStream;
                 }
                 else
                 {
-                    user.Content = ContentStream;
+                    myDocument.Content = ContentStream;
                 }
 
-                user.Enabled = true;
+                myDocument.Enabled = true;
 
-                user.Approved = chkApproved.Checked;
+                myDocument.Approved = chkApproved.Checked;
 
                 //****************************************************
                 // Important!
@@ -183,7 +183,7 @@ public partial class DocumentAdd : System.Web.UI.Page
                 // Important!
                 //****************************************************
                 // Add the new record to the database.
-                DocumentDetails.Add(user);
+                DocumentDetails.Add(myDocument);
 
 
                 return true;

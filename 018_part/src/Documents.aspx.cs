@@ -36,9 +36,8 @@ public partial class Documents : System.Web.UI.Page
             ObjectGrid.DataBind();
 
         }
-        catch (Exception x)
+        catch (Exception)
         {
-            string mymessage = x.Message;
             // Process errors here...
         }
     }
