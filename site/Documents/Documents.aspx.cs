@@ -46,20 +46,19 @@ public partial class Documents : System.Web.UI.Page
             if (!Page.IsPostBack)
             {
                 FilterON = false;
-                this.IntializeDisplayGrid();
+                this.InitializeDisplayGrid();
             }
 
             ObjectGrid.DataBind();
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            string _dummy = ex.Message;
         }
 
         return;
     }
 
-    private void IntializeDisplayGrid()
+    private void InitializeDisplayGrid()
     {
         try
         {
