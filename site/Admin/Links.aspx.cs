@@ -65,9 +65,8 @@ public partial class Admin_Links : System.Web.UI.Page
             //Bind the data
             ObjectGrid.DataBind();
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            string exerror = ex.Message;
         }
     }
 
