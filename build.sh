@@ -4,7 +4,7 @@ set -e
 cd "$(dirname "$0")"
 command -v mono >/dev/null || ./install.sh
 dotnet build BrineTec.csproj -nologo -v q
-dotnet build 022_PriveRia/example/PortalExample.csproj -nologo -v q
+dotnet build PriveRia/example/PortalExample.csproj -nologo -v q
 if [ -d tests ]; then
     dotnet build tests/BrineTec.Tests.csproj -nologo -v q
     # The xunit runner runs beside the tests with their configuration as its own (test.sh: -noappdomain).

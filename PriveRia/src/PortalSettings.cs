@@ -230,7 +230,7 @@ namespace PriveRia
 						case "C1D88F6C44244432BAA87F951": //PolicyDisplayInfoLinks
 							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
-								this.PolicyDisplayInfoLinks = tempPolicyValue.ToLower() == "true" ? true : false;
+								this.PolicyDisplayInfoLinks = tempPolicyValue.ToLower() == "true";
 							} else {
 								this.PolicyDisplayInfoLinks = false;
 							}
@@ -238,7 +238,7 @@ namespace PriveRia
 						case "E91588A5089A466EACF6946C5": // UseSystemIV
 							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
-								this.UseSystemIV = tempPolicyValue.ToLower() == "true" ? true : false;
+								this.UseSystemIV = tempPolicyValue.ToLower() == "true";
 							} else {
 								this.UseSystemIV = false;
 							}
@@ -246,7 +246,7 @@ namespace PriveRia
 						case "EAB698369B724CDF85C6BF07B": // TrackUserActivity
 							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
-								this.TrackUserActivity = tempPolicyValue.ToLower() == "true" ? true : false;
+								this.TrackUserActivity = tempPolicyValue.ToLower() == "true";
 							} else {
 								this.TrackUserActivity = false;
 							}
@@ -254,7 +254,7 @@ namespace PriveRia
 						case "F18E383455AB4425821EFA273": //AuditDefaultPage
 							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
-								this.AuditDefaultPage = tempPolicyValue.ToLower() == "true" ? true : false;
+								this.AuditDefaultPage = tempPolicyValue.ToLower() == "true";
 							} else {
 								this.AuditDefaultPage = false;
 							}
@@ -286,7 +286,7 @@ namespace PriveRia
 						case "A8DD4B8729DD42A5A7AAD6FAF": // EmailAlertSessionStart
 							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
-								this.EmailAlertSessionStart = tempPolicyValue.ToLower() == "true" ? true : false;
+								this.EmailAlertSessionStart = tempPolicyValue.ToLower() == "true";
 							} else {
 								this.EmailAlertSessionStart = false;
 							}
@@ -294,7 +294,7 @@ namespace PriveRia
 						case "BC83FB4FC5724BA6BCA5BED52": // EmailAlertSessionEnd
 							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
-								this.EmailAlertSessionEnd = tempPolicyValue.ToLower() == "true" ? true : false;
+								this.EmailAlertSessionEnd = tempPolicyValue.ToLower() == "true";
 							} else {
 								this.EmailAlertSessionEnd = false;
 							}
@@ -302,7 +302,7 @@ namespace PriveRia
 						case "FA580A917A0C46A49822E43A8": // EmailAlertLogon
 							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
-								this.EmailAlertLogon = tempPolicyValue.ToLower() == "true" ? true : false;
+								this.EmailAlertLogon = tempPolicyValue.ToLower() == "true";
 							} else {
 								this.EmailAlertLogon = false;
 							}
@@ -310,7 +310,7 @@ namespace PriveRia
 						case "F2BC7B64860C4B22A8083532B": // EmailAlertFailedLogon
 							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
-								this.EmailAlertFailedLogon = tempPolicyValue.ToLower() == "true" ? true : false;
+								this.EmailAlertFailedLogon = tempPolicyValue.ToLower() == "true";
 							} else {
 								this.EmailAlertFailedLogon = false;
 							}
@@ -318,7 +318,7 @@ namespace PriveRia
 						case "BDE43296B04E4D8585321CF1E": // EmailAlertLogoff
 							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
-								this.EmailAlertLogoff = tempPolicyValue.ToLower() == "true" ? true : false;
+								this.EmailAlertLogoff = tempPolicyValue.ToLower() == "true";
 							} else {
 								this.EmailAlertLogoff = false;
 							}
@@ -326,7 +326,7 @@ namespace PriveRia
 						case "B53D01DF10114475A3805B538": // EmailAlertModuleAccess
 							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
-								this.EmailAlertModuleAccess = tempPolicyValue.ToLower() == "true" ? true : false;
+								this.EmailAlertModuleAccess = tempPolicyValue.ToLower() == "true";
 							} else {
 								this.EmailAlertModuleAccess = false;
 							}
@@ -334,7 +334,7 @@ namespace PriveRia
 						case "C9F606680C9E4F1F8604ECF70": // EmailAlertModuleLoadFailure
 							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
-								this.EmailAlertModuleLoadFailure = tempPolicyValue.ToLower() == "true" ? true : false;
+								this.EmailAlertModuleLoadFailure = tempPolicyValue.ToLower() == "true";
 							} else {
 								this.EmailAlertModuleLoadFailure = false;
 							}
@@ -342,7 +342,7 @@ namespace PriveRia
 						case "B365A089B1744592977451C4A": // EmailAlertSystemError
 							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
-								this.EmailAlertSystemError = tempPolicyValue.ToLower() == "true" ? true : false;
+								this.EmailAlertSystemError = tempPolicyValue.ToLower() == "true";
 							} else {
 								this.EmailAlertSystemError = false;
 							}
@@ -350,7 +350,7 @@ namespace PriveRia
 						case "DC328C8DCA8F444EBA9DAD091": // EmailAlertUserDownload
 							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
-								this.EmailAlertUserDownload = tempPolicyValue.ToLower() == "true" ? true : false;
+								this.EmailAlertUserDownload = tempPolicyValue.ToLower() == "true";
 							} else {
 								this.EmailAlertUserDownload = false;
 							}
@@ -358,7 +358,7 @@ namespace PriveRia
 						case "E5D593A83E594884827F44D1F": //PolicyLocalizeContent
 							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
-								this.PolicyLocalizeContent = tempPolicyValue.ToLower() == "true" ? true : false;
+								this.PolicyLocalizeContent = tempPolicyValue.ToLower() == "true";
 							} else {
 								this.PolicyLocalizeContent = false;
 							}
@@ -400,7 +400,7 @@ namespace PriveRia
 						case "D9E6B3EB85574366BE3A4ED28" : //PolicyAllowPortalCloning
 							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
-								this.PolicyAllowPortalCloning = tempPolicyValue.ToLower() == "true" ? true : false;
+								this.PolicyAllowPortalCloning = tempPolicyValue.ToLower() == "true";
 							} else {
 								this.PolicyAllowPortalCloning = false;
 							}
@@ -416,7 +416,7 @@ namespace PriveRia
 						case "C5ABDF0813B94C9F8E8842CD7": //PolicyPrivacyEnabled
 							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
-								this.PolicyPrivacyEnabled = tempPolicyValue.ToLower() == "true" ? true : false;
+								this.PolicyPrivacyEnabled = tempPolicyValue.ToLower() == "true";
 							} else {
 								this.PolicyPrivacyEnabled = false;
 							}
@@ -432,7 +432,7 @@ namespace PriveRia
 						case "AF57442C7DF1462CAEFE26EA7": //PolicyPrivacyCreateP3PHeaders
 							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
-								this.PolicyPrivacyCreateP3PHeaders = tempPolicyValue.ToLower() == "true" ? true : false;
+								this.PolicyPrivacyCreateP3PHeaders = tempPolicyValue.ToLower() == "true";
 							} else {
 								this.PolicyPrivacyCreateP3PHeaders = false;
 							}
@@ -488,7 +488,7 @@ namespace PriveRia
 						case "BD31AEB2BA404AB7A09F0AC01": //PolicyUseSplashImage
 							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
-								this.PolicyUseSplashImage = tempPolicyValue.ToLower() == "true" ? true : false;
+								this.PolicyUseSplashImage = tempPolicyValue.ToLower() == "true";
 							} else {
 								this.PolicyUseSplashImage = true;
 							}
@@ -512,7 +512,7 @@ namespace PriveRia
 						case "B16DD85E4A954B23977E38D4C": //PolicyUseFooterImage
 							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
-								this.PolicyUseFooterImage = tempPolicyValue.ToLower() == "true" ? true : false;
+								this.PolicyUseFooterImage = tempPolicyValue.ToLower() == "true";
 							} else {
 								this.PolicyUseFooterImage = true;
 							}
@@ -520,7 +520,7 @@ namespace PriveRia
 						case "F2CE2F7099B84DBD99ADBDC79": //PolicyDisplayPortalSplash
 							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
-								this.PolicyDisplayPortalSplash = tempPolicyValue.ToLower() == "true" ? true : false;
+								this.PolicyDisplayPortalSplash = tempPolicyValue.ToLower() == "true";
 							} else {
 								this.PolicyDisplayPortalSplash = true;
 							}
@@ -528,7 +528,7 @@ namespace PriveRia
 						case "DD11711488FD4918961C3A8AB": //PolicyFooterVisible
 							tempPolicyValue = dr["Value"] as string;
 							if (tempPolicyValue != null) {
-								this.PolicyFooterVisible = tempPolicyValue.ToLower() == "true" ? true : false;
+								this.PolicyFooterVisible = tempPolicyValue.ToLower() == "true";
 							} else {
 								this.PolicyFooterVisible = false;
 							}
