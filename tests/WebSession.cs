@@ -86,6 +86,7 @@ namespace BrineTec.Tests
 
         private string Send(Uri uri, byte[] body)
         {
+            bool resent = false;
             for (int hop = 0; hop < 10; hop++)
             {
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(uri);
@@ -118,6 +119,13 @@ namespace BrineTec.Tests
                         Body = bytes.ToArray();
                     }
                     Html = Encoding.UTF8.GetString(Body);
+                    // Mono at times fails a request in Page.ProcessRequest with this ThreadStateException
+                    // from Thread.ResetAbort, a fault of the runtime, not of the page: it is sent once more.
+                    if (Status == 500 && !resent && Html.Contains("Unable to reset abort because no abort was requested"))
+                    {
+                        resent = true;
+                        continue;
+                    }
                     return Html;
                 }
             }
