@@ -49,7 +49,7 @@ public partial class Admin_FinalCreateUserWizardStep
                     // Checked when the member already has the owner or the administrator role;
                     // UpdateRoleMemberships reads this box as membership in both Administrators and
                     // BrineTecOwners.
-                    this.CheckBox3.Checked = (System.Web.Security.Roles.IsUserInRole(_friend.UserName, "BrineTecOwners") || System.Web.Security.Roles.IsUserInRole(_friend.UserName, "Administrators"));
+                    this.CheckBox3.Checked = System.Web.Security.Roles.IsUserInRole(_friend.UserName, "BrineTecOwners") || System.Web.Security.Roles.IsUserInRole(_friend.UserName, "Administrators");
 
                     // The friend box is set on and locked on the first request, so the
                     // administrator cannot clear it and a save keeps the member in Friends and

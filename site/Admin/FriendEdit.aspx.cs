@@ -39,8 +39,8 @@ public partial class Admin_FriendEdit : System.Web.UI.Page
                         TextBox6.Text = Server.HtmlEncode(_friend.LastPasswordChangedDate.ToLongDateString());
                         CheckBox1.Checked = _friend.IsApproved;
                         CheckBox2.Checked = _friend.IsOnline;
-                        CheckBox3.Checked = (Roles.IsUserInRole(_friend.UserName,"BrineTecOwners") || Roles.IsUserInRole(_friend.UserName, "Administrators"));
-                        CheckBox4.Checked = (Roles.IsUserInRole(_friend.UserName, "BrineTecFriends"));
+                        CheckBox3.Checked = Roles.IsUserInRole(_friend.UserName,"BrineTecOwners") || Roles.IsUserInRole(_friend.UserName, "Administrators");
+                        CheckBox4.Checked = Roles.IsUserInRole(_friend.UserName, "BrineTecFriends");
                         //This checkbox is not to ever be enabled as it is granted to all BrineTecFriends
                         CheckBox4.Enabled = false;
                     }
